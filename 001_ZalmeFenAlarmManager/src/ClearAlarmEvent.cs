@@ -1,0 +1,4 @@
+namespace ZalmeFen.AlarmManager
+{
+    public class ClearAlarmEvent { }  //清除报警标签
+}

@@ -1,0 +1,67 @@
+using ZalmeFen.Device;
+using System; 
+using System.Windows;
+using System.Windows.Controls;
+ 
+namespace ZalmeFen.Controls.UIControl
+{
+    /// <summary>
+    /// FloatIO.xaml 的交互逻辑
+    /// </summary>
+    public partial class FloatIO : UserControl
+    {
+        public FloatIO()
+        {
+            InitializeComponent();
+            ioClick.Click += IoClick_Click;
+
+   
+        }
+        /// <summary>
+        /// Writes the typed text to the signal when the name button is clicked.
+        /// </summary>
+        private void IoClick_Click(object sender, RoutedEventArgs e)
+        {
+            if (IO == null) return;
+            // Convert.ToSingle uses the current culture, so the decimal separator follows the
+            // operating system; text that does not parse throws.
+            IO.Param = Convert.ToSingle(ioValue.Text);
+        }
+        #region DependencyProperty
+        public static readonly DependencyProperty IOProperty =
+            DependencyProperty.Register("IO", typeof(IOParam<float>), typeof(FloatIO), new PropertyMetadata(null, OnIOChanged));
+        /// <summary>
+        /// Shows the value once when IO is assigned; the box is not refreshed when the signal
+        /// changes later.
+        /// </summary>
+        private static void OnIOChanged(DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs e)
+        {
+            if (d is not FloatIO ctrl) return;
+            ctrl.ioValue.Text = ctrl.IO.Param.ToString();
+        }
+
+
+        public IOParam<float> IO
+        {
+            get => (IOParam<float>)GetValue(IOProperty);
+            set => SetValue(IOProperty, value);
+        }
+
+        public static readonly DependencyProperty IONameProperty =
+                    DependencyProperty.Register("IOName", typeof(string), typeof(FloatIO), new PropertyMetadata("", OnIONameChanged));
+        private static void OnIONameChanged(DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs e)
+        {
+            if (d is not FloatIO ctrl) return;
+            ctrl.ioName.Text = e.NewValue as string;
+        }
+
+        public string IOName
+        {
+            get => (string)GetValue(IONameProperty);
+            set => SetValue(IONameProperty, value);
+        }
+
+        
+        #endregion
+    }
+}

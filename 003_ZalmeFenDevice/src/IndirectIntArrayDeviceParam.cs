@@ -1,0 +1,106 @@
+namespace ZalmeFen.Device
+{
+    using System;
+    using System.Threading;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+
+    /// <summary>
+    /// Wraps <see cref="IIntArrayDeviceHandle"/> with notify property change.
+    /// </summary>
+    internal class IndirectIntArrayDeviceParam : IIntArrayDeviceParam, ICircleCallback
+    {
+        /// <summary>
+        /// Int array wrapper: polled cache, with writes queued for the polling cycle.
+        /// </summary>
+        private IIntArrayDeviceHandle handle;
+
+        private IList<int> readValue;
+
+        private IList<int> referenceValue;
+
+        public int ReadPriority { get; set; } = 1;
+
+        private Action<string> raisePropertyChanged;
+
+        private string propertyName;
+
+        private Action<ICircleCallback> raiseSet;
+
+        private TaskCompletionSource<bool> tcs = null;
+
+        public IndirectIntArrayDeviceParam(IIntArrayDeviceHandle deviceHandle, Action<string> propertyChangeAct, Action<ICircleCallback> setAct, string name)
+        {
+            handle = deviceHandle;
+            propertyName = name;
+            raisePropertyChanged = propertyChangeAct;
+            raiseSet = setAct;
+        }
+
+        /// <summary>
+        /// Element edits queue a set but leave referenceValue as the last whole array assigned.
+        /// </summary>
+        private void ChangedArray_IndexChanged(int index, int v) => raiseSet(this);
+
+        public IList<int> Array
+        {
+            get
+            {
+                if (readValue == null) return null;
+                return new NotifyInnerSetList<int>(readValue, ChangedArray_IndexChanged);
+            }
+            set
+            {
+                tcs?.TrySetResult(false);
+                tcs = new TaskCompletionSource<bool>();
+                referenceValue = value;
+                raiseSet(this);
+            }
+        }
+
+        public Task<bool> IsSetted() => tcs?.Task;
+
+        public int Length => handle.GetLength();
+
+        public bool ReadIfChanged(int timeout = -1, CancellationToken token = default)
+        {
+            if (!handle.TryGetArray(out IList<int> array, 0, Length, timeout, token)) return false;
+            // false means differs, or there was no earlier reading; the naming is inverted.
+            bool changed = true;
+            if (readValue == null)
+            {
+                changed = false;
+            }
+            else
+            {
+                for (int i = 0; i < Length; i++)
+                {
+                    if (array[i] != readValue[i])
+                    {
+                        changed = false;
+                        break;
+                    }
+                }
+            }
+            if (!changed)
+            {
+                // Stores the list from the device; getters wrap it in copies.
+                readValue = array;
+                raisePropertyChanged(propertyName);
+                return true;
+            }
+            return false;
+        }
+
+        public bool RemoveDifference(int timeout = -1, CancellationToken token = default)
+        {
+            // On failure tcs stays pending and is not completed with false.
+            if (handle.TrySetArray(referenceValue, 0, Length, timeout, token) && ReadIfChanged(timeout, token))
+            {
+                tcs?.TrySetResult(true);
+                return true;
+            }
+            else return false;
+        }
+    }
+}

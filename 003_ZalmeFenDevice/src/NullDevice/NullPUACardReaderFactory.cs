@@ -1,0 +1,25 @@
+using ZalmeFen.Device.Interface;
+
+namespace ZalmeFen.Device.NullDevice
+{
+    /// <summary>
+    /// Exported through MEF for plugin discovery.
+    /// </summary>
+    [System.ComponentModel.Composition.Export(typeof(ZalmeFen.Device.Interface.IDeviceFactory))]
+    public class NullPUACardReaderFactory : IDeviceFactory
+    {
+        #region IDeviceFactory 成员
+
+        /// <summary>
+        /// Key the host matches against.
+        /// </summary>
+        public string DeviceType => @"\CardReader\DEMO";
+
+        public IMwDevice CreateDeviceFromDefault()
+        {
+            return new NullPUACardReaderDevice();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using ZalmeFen.Device.Interface;
+
+namespace ZalmeFen.Device.NullDevice
+{
+    /// <summary>
+    /// Exported through MEF for plugin discovery.
+    /// </summary>
+    [System.ComponentModel.Composition.Export(typeof(ZalmeFen.Device.Interface.IDeviceFactory))]
+    public class NullRangeFinderFactory : IDeviceFactory
+    {
+        #region IDeviceFactory 成员
+
+        /// <summary>
+        /// Key the host matches against.
+        /// </summary>
+        public string DeviceType => @"\RangeFinder\DEMO";
+
+        public IMwDevice CreateDeviceFromDefault()
+        {
+            return new NullRangeFinder();
+        }
+
+        #endregion
+    }
+}
