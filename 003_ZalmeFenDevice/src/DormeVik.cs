@@ -102,7 +102,7 @@ namespace ZalmeFen.Device
       var re = _motionController.Open();
       // Every controller error code is collapsed into DeviceOpenFailed; the specific code is not
       // passed on.
-      return re == MotionErrorCode.Successful ? DriverLibResult.DriverLibNoError : DriverLibResult.DriverLibDeviceOpenFailed;
+      return re == MotionErrorCode.NoError ? DriverLibResult.DriverLibNoError : DriverLibResult.DriverLibDeviceOpenFailed;
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ namespace ZalmeFen.Device
     {
       var re = _motionController.Close();
       // As with Open, any non-success code becomes DeviceCloseFailed.
-      return re == MotionErrorCode.Successful ? DriverLibResult.DriverLibNoError : DriverLibResult.DriverLibDeviceCloseFailed;
+      return re == MotionErrorCode.NoError ? DriverLibResult.DriverLibNoError : DriverLibResult.DriverLibDeviceCloseFailed;
     }
     #endregion
   }

@@ -7,7 +7,7 @@ namespace ZalmeFen.Device
     /// <summary>
     /// 3D camera contract. HeightData is a jagged array, so rows may differ in length.
     /// </summary>
-    public interface ICamera3D
+    public interface ICamera3D : Interface.IMwDevice
     {
         SR3DPO PO { get; }
 

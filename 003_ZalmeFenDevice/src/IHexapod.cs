@@ -6,7 +6,7 @@ namespace ZalmeFen.Device
     /// <summary>
     /// The six axes can be reached either by property or by HexapodAxisType.
     /// </summary>
-    public interface IHexapod
+    public interface IHexapod : Interface.IMwDevice
     {
         bool SwitchCoordinate(string name);
 

@@ -10,7 +10,7 @@ namespace ZalmeFen.Device
     /// Scan items can be reached by enumeration or by the string indexer. Scan is the single scan
     /// object.
     /// </summary>
-    public interface IMwScanDevice : IEnumerable<IMwScanItem>, IEnumerable
+    public interface IMwScanDevice : IEnumerable<IMwScanItem>, IEnumerable, Interface.IMwDevice
     {
         ScanCardPO PO { get; }
 

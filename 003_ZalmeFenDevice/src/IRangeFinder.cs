@@ -12,7 +12,7 @@ namespace ZalmeFen.Device
     /// Contract for a range finder. Reset reports success as a bool, and GetDistance returns the
     /// reading as a plain double.
     /// </summary>
-    public interface IRangeFinder
+    public interface IRangeFinder : Interface.IMwDevice
     {
         RangeFinderPO PO { get; }
 

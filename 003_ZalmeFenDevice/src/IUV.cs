@@ -1,5 +1,6 @@
 using ZalmeFen.Device.Communications;
 using ZalmeFen.Device.Drivers;
+using ZalmeFen.Device.Interface;
 using ZalmeFen.Device.Model;
 using ZalmeFen.Device.Spectro;
 using ZalmeFen.Device.Subscribes;

@@ -103,7 +103,7 @@ namespace ZalmeFen.Device
     /// Temperatures and flow exist both as Get methods and as properties. SettingTemprature is
     /// settable as well as SetTemperature.
     /// </summary>
-    public interface IWaterCooler
+    public interface IWaterCooler : Interface.IMwDevice
     {
         WaterCoolerPO PO { get; }
 

@@ -178,7 +178,7 @@ namespace ZalmeFen.Device
       // Only continuous or software-triggered frames enter the ring buffer and wake GetNextFrame;
       // hardware-triggered frames in other modes reach subscribers only through
       // CameraBufferReceived.
-      if (_mode == CameraTriggerMode.CONTINUOUS || _source == CameraTriggerSource.Software)
+      if (_mode == CameraTriggerMode.Off || _source == CameraTriggerSource.Software)
       {
         try
         {

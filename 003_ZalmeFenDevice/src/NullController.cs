@@ -109,6 +109,59 @@ namespace ZalmeFen.Device
         {
             return true;
         }
+
+        /// <summary>
+        /// No calibration is attached to the demo card.
+        /// </summary>
+        public IAxisCalib CalibInstance => null;
+
+        public bool WriteVariableBuffer(int bufidx, string variableName, object value, int from1 = -1, int to1 = -1, int from2 = -1, int to2 = -1)
+        {
+            return true;
+        }
+
+        public bool WriteVariableBuffer(string variableName, int bufferId, object value, int i, int j)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// No buffer holds a value, so every read gives null.
+        /// </summary>
+        public object ReadVariableBuffer(string variableName, int bufferId)
+        {
+            return null;
+        }
+
+        public object ReadVariableBuffer(string variableName, int bufferId, int i, int j)
+        {
+            return null;
+        }
+
+        public bool ReadVariableBuffer(int bufidx, string variableName, out object value, int from1 = -1, int to1 = -1, int from2 = -1, int to2 = -1)
+        {
+            value = null;
+            return true;
+        }
+
+        public BufferStates GetBufferSate(int bufidx)
+        {
+            return BufferStates.BufferC_NONE;
+        }
+
+        public int GetBufferError(int bufidx)
+        {
+            return 0;
+        }
+
+        public bool StopBuffer(int bufidx)
+        {
+            return true;
+        }
+
+        public void ClearAlarm()
+        {
+        }
         public bool RunBuffer(int bufidx, string bufname)
         {
             return true;

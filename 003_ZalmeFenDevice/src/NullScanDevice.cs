@@ -237,12 +237,16 @@ namespace ZalmeFen.Device
         }
 
         /// <summary>
-        /// Enumerating this object through IEnumerable gets a null enumerator, so a foreach over it
-        /// throws.
+        /// The demo device holds no scan item, so enumerating it yields nothing.
         /// </summary>
+        IEnumerator<IMwScanItem> IEnumerable<IMwScanItem>.GetEnumerator()
+        {
+            yield break;
+        }
+
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return null;
+            return ((IEnumerable<IMwScanItem>)this).GetEnumerator();
         }
     }
 }

@@ -8,7 +8,7 @@ namespace ZalmeFen.Device.DeviceInterface
     /// <summary>
     /// Fan units can be enumerated and indexed, with Count bounding this[index].
     /// </summary>
-    public interface IFFU : IEnumerable<IFFUItem>
+    public interface IFFU : IEnumerable<IFFUItem>, Interface.IMwDevice
     {
         FFUPO PO { get; }
         int Count { get; }

@@ -11,7 +11,7 @@ namespace ZalmeFen.Device.DeviceInterface
     /// A single generator. IPatternGeneratorMulti below repeats each call with a leading id that
     /// picks the generator.
     /// </summary>
-    public interface IPatternGenerator
+    public interface IPatternGenerator : Interface.IMwDevice
     {
         bool SelectedPattern(int index);
 

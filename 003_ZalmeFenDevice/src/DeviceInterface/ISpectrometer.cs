@@ -2,7 +2,7 @@ using ZalmeFen.Device.Spectro;
 
 namespace ZalmeFen.Device.DeviceInterface
 {
-    public interface ISpectrometer
+    public interface ISpectrometer : Interface.IMwDevice
     {
         SpectroMeterPO PO { get; }
 

@@ -182,7 +182,7 @@ namespace ZalmeFen.Device.GeneralLaser
     /// <summary>
     /// 激光器参数
     /// </summary>
-    public abstract class LaserParam : ILaserParam
+    public abstract class LaserParam : ILaserParam, ICircleCallback
     {
         protected System.Action onUpdate;
         public abstract IComHelper ComHelper { get; set; }

@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace ZalmeFen.Device.Model
 {
     /// <summary>
-    /// Binds one IO point to a UI status: for bool IO, true shows Idle and false shows Init.
+    /// Binds one IO point to a UI status: for bool IO, true shows Idle and false shows UnConnected.
     /// </summary>
     public class IOBindable : INotifyPropertyChanged
     {
@@ -40,7 +40,7 @@ namespace ZalmeFen.Device.Model
                     io.PropertyChanged += IO_PropertyChanged;
                 // Status is derived at once so the UI is correct before the first change event.
                 if (IO is IOParam<bool> dip)
-                    Status = dip.Param ? DeviceStatus.Idle : DeviceStatus.Init;
+                    Status = dip.Param ? DeviceStatus.Idle : DeviceStatus.UnConnected;
                 RaisePropertyChanged("IO");
             }
         }
@@ -60,7 +60,7 @@ namespace ZalmeFen.Device.Model
         private void IO_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (IO is IOParam<bool> dip)
-                Status = dip.Param ? DeviceStatus.Idle : DeviceStatus.Init;
+                Status = dip.Param ? DeviceStatus.Idle : DeviceStatus.UnConnected;
         }
 
         /// <summary>

@@ -15,6 +15,8 @@ namespace ZalmeFen.Device.NullDevice
 
         public string DeviceShowName { get; set; }
 
+        public bool IsOpen => false;
+
         #region 事件
         /// <summary>
         /// 设备功能启动超时

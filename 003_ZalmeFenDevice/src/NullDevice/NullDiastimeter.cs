@@ -1,5 +1,6 @@
 using System;
 using ZalmeFen.Device.Drivers;
+using ZalmeFen.Device.Interface;
 using ZalmeFen.Device.Model;
 
 namespace ZalmeFen.Device.NullDevice
@@ -7,7 +8,7 @@ namespace ZalmeFen.Device.NullDevice
     /// <summary>
     /// 示空测距仪设备
     /// </summary>
-    public class NullDiastimeter : IDiastimeter, IDiastimeterExpand
+    public class NullDiastimeter : IDiastimeter, IDiastimeterExpand, IMwDevice
     {
         /// <summary>
         /// Stored subscribers are never invoked in this class.

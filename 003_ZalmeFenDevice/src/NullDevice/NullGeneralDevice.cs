@@ -5,7 +5,7 @@ using ZalmeFen.Device.Model;
 
 namespace ZalmeFen.Device.NullDevice
 {
-    public class NullGeneralDevice : AbstractGeneralCircleDevice
+    public class NullGeneralDevice : AbstractGeneralCircleDevice, IGeneralDevice
     {
         public NullGeneralDevice()
             : base()

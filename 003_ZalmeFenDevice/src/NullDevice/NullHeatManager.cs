@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZalmeFen.Device.Drivers;
+using ZalmeFen.Device.Interface;
 using ZalmeFen.Device.GeneralModbus;
 using ZalmeFen.Device.Model;
 

@@ -1,5 +1,6 @@
 using System;
 using ZalmeFen.Device.Drivers;
+using ZalmeFen.Device.Interface;
 using ZalmeFen.Device.Model;
 using System.Collections.Generic;
 

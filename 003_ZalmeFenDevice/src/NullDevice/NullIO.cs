@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using ZalmeFen.Device.Drivers;
+using ZalmeFen.Device.Interface;
 using ZalmeFen.Device.Model;
 
 namespace ZalmeFen.Device.NullDevice

@@ -40,6 +40,30 @@ namespace ZalmeFen.Device.NullDevice
 
         public ushort PressData { get; set; }
 
+        public ushort FanHighVelocity { get; set; }
+
+        public ushort FanLowVelocity { get; set; }
+
+        public bool SetFanVelocity(ushort velocity, ModeSwitch modeSwitch)
+        {
+            if (modeSwitch == ModeSwitch.High)
+                FanHighVelocity = velocity;
+            else
+                FanLowVelocity = velocity;
+            return true;
+        }
+
+        public bool ReadFanVelocity(ref ushort velocity, ModeSwitch modeSwitch)
+        {
+            velocity = modeSwitch == ModeSwitch.High ? FanHighVelocity : FanLowVelocity;
+            return true;
+        }
+
+        public bool Switch(bool flag, ModeSwitch modeSwitch = ModeSwitch.Low)
+        {
+            return true;
+        }
+
         public event Action<object, StateMode> StateChange;
 
         #endregion

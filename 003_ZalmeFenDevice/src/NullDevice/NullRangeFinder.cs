@@ -1,4 +1,5 @@
 using ZalmeFen.Device.Drivers;
+using ZalmeFen.Device.Interface;
 using ZalmeFen.Device.Model;
 using System;
 
@@ -48,6 +49,7 @@ namespace ZalmeFen.Device.NullDevice
             return true;
         }
         public PersistenceObject ConnectId { get ;set; }
+        public string DeviceName => string.Empty;
         public string DeviceShowName { get; set; }
         public Guid DeviceGuid { get; } = Guid.NewGuid();
         public Devicetype DeviceType => Devicetype.RangeFinder;

@@ -90,6 +90,11 @@ namespace ZalmeFen.Device.NullDevice
             return false;
         }
 
+        public bool SetFrequenze(int frequenze)
+        {
+            return false;
+        }
+
         /// <summary>
         /// The defaults are 20000 ms and operation 0; both are ignored and the result is false.
         /// </summary>

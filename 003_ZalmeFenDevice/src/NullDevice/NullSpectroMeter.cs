@@ -65,6 +65,13 @@ namespace ZalmeFen.Device.NullDevice
         /// <returns></returns>
         public bool SetWaveCalibCoefficients(double intercept, double k1) => true;
 
+        public bool GetWaveCalibCoefficients(out double intercept, out double k1)
+        {
+            intercept = 0;
+            k1 = 0;
+            return true;
+        }
+
         /// <summary>
         /// Calibration and range settings are not stored anywhere.
         /// </summary>

@@ -78,6 +78,16 @@ namespace ZalmeFen.Device.NullDevice
             return false;
         }
 
+        public bool ResetAlarm()
+        {
+            return false;
+        }
+
+        public bool SetMode(UVMode mode)
+        {
+            return false;
+        }
+
         /// <summary>
         /// Non-generic enumeration delegates to the generic enumerator, so both yield the same
         /// single null.

@@ -55,6 +55,7 @@ namespace ZalmeFen.Device.Scan
         Delay = 22,
         WaitForIO = 23,
         WriteDigital = 24,
+        Circle = 25,
     }
 
     public enum ScanningStatus
