@@ -36,6 +36,8 @@ namespace ZalmeFen.Device
         /// <returns></returns>
         public string GetEnumDes2(Enum enumValue)
         {
+            // In demo mode the driver key is "DEMO", as GetEnumDes gives it to the other records.
+            if (DeviceManagement.GetInstance().IsDemo) return "DEMO";
             // Falls back to the enum name when there is no Description attribute; an undefined
             // enum value has no field and throws.
             string str = enumValue.ToString();

@@ -16,17 +16,17 @@ namespace ZalmeFen.Device.Drivers
         public GeneralDeviceType GeneralDeviceType { get; set; }
         public override bool CreateDevice()
         {
-            // Resolved through the hiding GetEnumDes below, so the path is built even in demo mode
-            // from the configured type.
+            // Resolved through the hiding GetEnumDes below; in demo mode it gives "DEMO".
             string devicePath = "\\GeneralDevice\\" + GetEnumDes(GeneralDeviceType);
             return OpenDevice(devicePath);
         }
         /// <summary>
-        /// This hides the base GetEnumDes, so CreateDevice here never takes the demo-mode "DEMO"
-        /// path and always uses the real description.
+        /// This hides the base GetEnumDes; like it, it gives "DEMO" in demo mode and otherwise the
+        /// real description.
         /// </summary>
         public string GetEnumDes(System.Enum enumValue)
         {
+            if (DeviceManagement.GetInstance().IsDemo) return "DEMO";
             string str = enumValue.ToString();
             FieldInfo field = enumValue.GetType().GetField(str);
             object[] objs = field.GetCustomAttributes(typeof(DescriptionAttribute), false);

@@ -51,11 +51,12 @@ namespace ZalmeFen.Device.Drivers
         }
 
         /// <summary>
-        /// Returns the enum's Description text, or the member name when it has none; a value that
-        /// is not a defined member gives no field and fails.
+        /// Returns "DEMO" in demo mode, else the enum's Description text, or the member name when it
+        /// has none; a value that is not a defined member gives no field and fails.
         /// </summary>
         public string GetEnumDes(Enum enumValue)
         {
+            if (DeviceManagement.GetInstance().IsDemo) return "DEMO";
             string str = enumValue.ToString();
             var field = enumValue.GetType().GetField(str);
             // Gets the description attribute.

@@ -24,9 +24,8 @@ namespace ZalmeFen.Device.Drivers
 
         public override bool CreateDevice()
         {
-            // The folder is "\ModbusDevice\", and it takes the type through GetEnum, not
-            // GetEnumDes.
-            string Dir = "\\ModbusDevice\\" + GetEnum(ModbusType);
+            // The folder is "\ModbusDevice\"; GetEnumDes gives "DEMO" in demo mode.
+            string Dir = "\\ModbusDevice\\" + GetEnumDes(ModbusType);
             return OpenDevice(Dir);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ZalmeFen.Device.Drivers
@@ -9,11 +10,18 @@ namespace ZalmeFen.Device.Drivers
     /// </summary>
     public static class SerializeUnit<T>
     {
+        /// <summary>
+        /// The public subclasses of T in its assembly, so a record copied through its base type
+        /// (SerializeUnit&lt;PersistenceObject&gt;) keeps its own type.
+        /// </summary>
+        private static readonly Lazy<XmlSerializer> serializer = new Lazy<XmlSerializer>(() =>
+            new XmlSerializer(typeof(T), typeof(T).Assembly.GetTypes().Where(t => t.IsPublic && !t.IsAbstract && t.IsSubclassOf(typeof(T))).ToArray()));
+
         public static string XMLSerialize(T obj)
         {
             using (var writer = new StringWriter())
             {
-                new XmlSerializer(obj?.GetType() ?? typeof(T)).Serialize(writer, obj);
+                serializer.Value.Serialize(writer, obj);
                 return writer.ToString();
             }
         }
@@ -22,7 +30,7 @@ namespace ZalmeFen.Device.Drivers
         {
             using (var reader = new StringReader(xml))
             {
-                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+                return (T)serializer.Value.Deserialize(reader);
             }
         }
 

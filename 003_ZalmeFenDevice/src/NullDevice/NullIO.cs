@@ -1,14 +1,41 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using ZalmeFen.Device.Drivers;
 using ZalmeFen.Device.Interface;
 using ZalmeFen.Device.Model;
 
 namespace ZalmeFen.Device.NullDevice
 {
+    /// <summary>
+    /// Demo IO: eight bool inputs (group "Input", module 0) and eight bool outputs (group
+    /// "Output", module 1), each signal numbered by its pin. Outputs can be set; inputs only read.
+    /// </summary>
     public class NullIO : IDIO
     {
+        private readonly List<IOBindable> ios = new List<IOBindable>();
+
+        public NullIO()
+        {
+            for (int pin = 0; pin < 8; pin++)
+            {
+                Add("Input", 0, "DI" + pin, pin, false);
+                Add("Output", 1, "DO" + pin, pin, true);
+            }
+        }
+
+        private void Add(string group, int module, string name, int pin, bool canSet)
+        {
+            var io = new IOParam<bool>() { IOName = name, ID = pin, GroupName = group, InnerGroup = group, InnerIndex = module, CanGetValue = true, CanSetValue = canSet };
+            ios.Add(new IOBindable() { Name = name, GroupName = group, IO = io });
+        }
+
+        private IOParam<bool> Pin(int module, int pin)
+        {
+            return ios.Select(s => s.IO).OfType<IOParam<bool>>().First(s => s.InnerIndex == module && s.ID == pin);
+        }
+
         private event Action<long, bool> deviceAlarmStateChanged;
         event Action<long, bool> IMwDevice.DeviceAlarmStateChanged
         {
@@ -27,14 +54,10 @@ namespace ZalmeFen.Device.NullDevice
             return true;
         }
 
-        public IMotionController Parent
-        {
-            get
-            {
-                // Throws; there is no parent motion controller.
-                throw new NotImplementedException();
-            }
-        }
+        /// <summary>
+        /// The demo IO hangs off no motion controller.
+        /// </summary>
+        public IMotionController Parent => null;
 
         public PersistenceObject ConnectId
         {
@@ -48,153 +71,103 @@ namespace ZalmeFen.Device.NullDevice
             get { return ConnectId as PlcIOsPO; }
         }
 
-        public string DeviceName
-        {
-            get
-            {
-                throw new NotImplementedException();
-            }
-        }
+        public string DeviceName => PO?.CategoryName;
 
-        public string DeviceShowName
-        {
-            get
-            {
-                throw new NotImplementedException();
-            }
-            set
-            {
-                throw new NotImplementedException();
-            }
-        }
+        public string DeviceShowName { get; set; }
 
-        public Guid DeviceGuid
-        {
-            get
-            {
-                throw new NotImplementedException();
-            }
-        }
+        public Guid DeviceGuid { get; } = Guid.NewGuid();
 
         public Devicetype DeviceType
         {
             get
             {
-                // One of the few members here that does not throw.
                 return Devicetype.IO;
             }
         }
 
-        public DeviceStatus DeviceStatus
-        {
-            get
-            {
-                throw new NotImplementedException();
-            }
-        }
+        public DeviceStatus DeviceStatus => IsOpen ? DeviceStatus.Connected : DeviceStatus.UnConnected;
 
-        public bool IsOpen
-        {
-            get
-            {
-                // Throws, even before Open is called.
-                throw new NotImplementedException();
-            }
-        }
+        public bool IsOpen { get; private set; }
 
         public event DeviceTimeoutEvent DeviceTimeoutEvent;
         public event DeviceErrorEvent DeviceErrorEvent;
         public event DeviceMessageEvent DeviceMessageEvent;
         public event EventHandler<DeviceStateChangedEventArgs> DeviceStateChanged;
 
+        public DriverLibResult Open()
+        {
+            IsOpen = true;
+            return DriverLibResult.DriverLibNoError;
+        }
+
         public DriverLibResult Close()
         {
-            // Throws, so this device cannot take part in a normal open and close sequence.
-            throw new NotImplementedException();
+            IsOpen = false;
+            return DriverLibResult.DriverLibNoError;
         }
 
         public IEnumerator<IOBindable> GetEnumerator()
         {
-            // Throws, so enumerating the IO points fails.
-            throw new NotImplementedException();
-        }
-
-        public IOParam<double> this[FloatStr name]
-        {
-            get
-            {
-                // All three name indexers throw, whatever the key type.
-                throw new NotImplementedException();
-            }
-        }
-
-        public IOParam<int> this[IntStr name]
-        {
-            get
-            {
-                throw new NotImplementedException();
-            }
-        }
-
-        public IOParam<bool> this[BoolStr name]
-        {
-            get
-            {
-                throw new NotImplementedException();
-            }
-        }
-
-        public IEnumerable<IOParam> GetGroupByName(string groupName)
-        {
-            throw new NotImplementedException();
-        }
-
-        /// <summary>
-        /// Input and output reads and writes by module and pin all throw.
-        /// </summary>
-        public bool GetInputValue(short MoudleId, int Pin)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IOParam GetIOByName(string IOName)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IOParam GetIOByName(string IOName, int id)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<IOParam> GetIOsByName(string IOName)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool GetOutputValue(short MoudleId, int Pin)
-        {
-            throw new NotImplementedException();
-        }
-
-        public DriverLibResult Open()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void SetOutputValue(short MoudleId, int Pin, bool Value)
-        {
-            throw new NotImplementedException();
+            return ios.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            throw new NotImplementedException();
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Every demo signal is a bool, so the int and double indexers find none and throw
+        /// KeyNotFoundException, as an unknown name does.
+        /// </summary>
+        public IOParam<double> this[FloatStr name] => GetIOByName(name) as IOParam<double> ?? throw new KeyNotFoundException(name);
+
+        public IOParam<int> this[IntStr name] => GetIOByName(name) as IOParam<int> ?? throw new KeyNotFoundException(name);
+
+        public IOParam<bool> this[BoolStr name] => GetIOByName(name) as IOParam<bool> ?? throw new KeyNotFoundException(name);
+
+        public IEnumerable<IOParam> GetGroupByName(string groupName)
+        {
+            return ios.Where(s => s.GroupName == groupName).Select(s => s.IO);
         }
 
         public IEnumerable<string> GetGroupNames()
         {
-            throw new NotImplementedException();
+            return ios.Select(s => s.GroupName).Distinct();
+        }
+
+        /// <summary>
+        /// Input and output reads and writes by module and pin; the module is the signal's
+        /// InnerIndex and the pin its ID.
+        /// </summary>
+        public bool GetInputValue(short MoudleId, int Pin)
+        {
+            return this.Pin(MoudleId, Pin).Param;
+        }
+
+        public bool GetOutputValue(short MoudleId, int Pin)
+        {
+            return this.Pin(MoudleId, Pin).Param;
+        }
+
+        public void SetOutputValue(short MoudleId, int Pin, bool Value)
+        {
+            this.Pin(MoudleId, Pin).Param = Value;
+        }
+
+        public IOParam GetIOByName(string IOName)
+        {
+            return ios.FirstOrDefault(s => s.IO.IOName == IOName)?.IO;
+        }
+
+        public IOParam GetIOByName(string IOName, int id)
+        {
+            return ios.FirstOrDefault(s => s.IO.IOName == IOName && s.IO.ID == id)?.IO;
+        }
+
+        public IEnumerable<IOParam> GetIOsByName(string IOName)
+        {
+            return ios.Where(s => s.IO.IOName == IOName).Select(s => s.IO);
         }
     }
 }

@@ -10,11 +10,7 @@ namespace ZalmeFen.Device.NullDevice
     {
         #region IDeviceFactory 成员
 
-        /// <summary>
-        /// Uses "Demo" casing, while most other factories here use "DEMO"; the key is matched as
-        /// written.
-        /// </summary>
-        public string DeviceType => @"\PatternGenerator\Demo";
+        public string DeviceType => @"\PatternGenerator\DEMO";
 
         public IMwDevice CreateDeviceFromDefault()
         {

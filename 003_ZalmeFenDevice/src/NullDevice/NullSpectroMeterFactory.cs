@@ -3,15 +3,12 @@ using ZalmeFen.Device.Interface;
 
 namespace ZalmeFen.Device.NullDevice
 {
-    /// <summary>
-    /// Has no Export attribute, so MEF does not discover it; its key has no leading backslash,
-    /// unlike the other factories.
-    /// </summary>
+    [System.ComponentModel.Composition.Export(typeof(IDeviceFactory))]
     public class NullSpectroMeterFactory : IDeviceFactory
     {
         #region IDeviceFactory 成员
 
-        public string DeviceType => @"SpectroMeter\Demo";
+        public string DeviceType => @"\SpectroMeter\DEMO";
 
         public IMwDevice CreateDeviceFromDefault()
         {

@@ -1,3 +1,4 @@
+using System.Linq;
 using ZalmeFen.Device;
 using ZalmeFen.Device.Drivers;
 using Xunit;
@@ -17,6 +18,23 @@ namespace ZalmeFen.Tests.Device
             Assert.Equal(DriverLibResult.DriverLibNoError, camera.Open());
             Assert.True(camera.IsOpen);
             Assert.Equal(DriverLibResult.DriverLibNoError, camera.Close());
+        }
+
+        [Fact]
+        public void EveryExportedDemoFactoryIsFoundByItsDeviceType()
+        {
+            var management = DeviceManagement.GetInstance();
+            management.GetDeviceFactory(@"\Camera\DEMO");
+
+            var types = management.DeviceFactories.Select(f => f.DeviceType).ToList();
+            Assert.Contains(@"\SpectroMeter\DEMO", types);
+            Assert.Contains(@"\PatternGenerator\DEMO", types);
+            Assert.Contains(@"\IO\DEMO", types);
+            foreach (var factory in management.DeviceFactories)
+            {
+                Assert.Same(factory, management.GetDeviceFactory(factory.DeviceType));
+            }
+            Assert.Null(management.GetDeviceFactory(@"\Camera\NoSuchDriver"));
         }
     }
 }
