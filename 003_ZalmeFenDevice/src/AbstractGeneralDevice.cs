@@ -215,7 +215,7 @@ namespace ZalmeFen.Device
         IEnumerator<IBaseHandle> IEnumerable<IBaseHandle>.GetEnumerator()
         {
             // A null value means the helper method is missing or returned something other than
-            // IEnumerable<IBaseHandle>. Lazy caches that null, so every later call throws too.
+            // IEnumerator<IBaseHandle>. Lazy caches that null, so every later call throws too.
             if (baseEnumerator.Value == null) throw new GeneralDeviceException("Base Handle Enumerator Function Not Found!");
             return baseEnumerator.Value.GetEnumerator();
         }
@@ -255,13 +255,13 @@ namespace ZalmeFen.Device
             baseEnumerator = new Lazy<IEnumerable<IBaseHandle>>(() =>
             {
                 var obj =
-                baseHandleEnumMethod?.Invoke(null, new object[] { this }) as IEnumerable<IBaseHandle>;
+                baseHandleEnumMethod?.Invoke(null, new object[] { this }) as IEnumerator<IBaseHandle>;
                 if (obj != null)
                 {
                     var ret = new List<IBaseHandle>();
-                    foreach (var item in obj)
+                    while (obj.MoveNext())
                     {
-                        ret.Add(item);
+                        ret.Add(obj.Current);
                     }
                     return ret;
                 }

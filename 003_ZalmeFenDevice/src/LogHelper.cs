@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace ZalmeFen.Device
 {
@@ -34,9 +35,9 @@ namespace ZalmeFen.Device
 
             //写文件路径
             if (appSection.Settings.AllKeys.ToList().Contains("LocalDataPath"))
-                _filePath = $"{appSection.Settings["LocalDataPath"].Value}\\log\\";
+                _filePath = Path.Combine(appSection.Settings["LocalDataPath"].Value, "log") + Path.DirectorySeparatorChar;
             else
-                _filePath = $"{Environment.CurrentDirectory}\\log\\";
+                _filePath = Path.Combine(Environment.CurrentDirectory, "log") + Path.DirectorySeparatorChar;
 
             // Set in the static constructor so every LogInfo overload has a writer.
             _writeMesg = WriteMessageToFile;
@@ -57,17 +58,17 @@ namespace ZalmeFen.Device
         public static void LogInfo(string msg)
         {
             LogMesg mesg = new LogMesg($"{DateTime.Now.ToString("yyyy-MM-dd HH:mm:sss")} {msg} ");
-            // BeginInvoke writes on a thread-pool thread, so write order across calls is not fixed
-            // and exceptions are not seen by the caller.
-            _writeMesg.BeginInvoke(mesg, null, null);
+            // Writes on a thread-pool thread, so write order across calls is not fixed and
+            // exceptions are not seen by the caller.
+            Task.Run(() => _writeMesg(mesg));
         }
 
-        public static void LogInfo(LogMesg msg) => _writeMesg.BeginInvoke(msg, null, null);
+        public static void LogInfo(LogMesg msg) => Task.Run(() => _writeMesg(msg));
 
         public static void LogInfo(string msg, string filename)
         {
             LogMesg mesg = new LogMesg($"{DateTime.Now.ToString("HH:mm:ss-fff")} {msg} ", filename);
-            _writeMesg.BeginInvoke(mesg, null, null);
+            Task.Run(() => _writeMesg(mesg));
         }
 
         public static void LogInfo_Synchronize(string msg, string filename)
@@ -89,7 +90,7 @@ namespace ZalmeFen.Device
             {
                 Directory.CreateDirectory(directory);
             }
-            string path = $"{directory}\\{filename}_{DateTime.Now:yyyy-MM-dd}.csv";
+            string path = Path.Combine(directory, $"{filename}_{DateTime.Now:yyyy-MM-dd}.csv");
             using (StreamWriter sw = new StreamWriter(path, true, Encoding.UTF8))
             {              
                 sw.WriteLine($"{msg}");           

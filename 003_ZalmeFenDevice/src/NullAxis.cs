@@ -134,8 +134,8 @@ namespace ZalmeFen.Device
 
 		
             token = new CancellationTokenSource();
-            // The task is created but not started here, so JogTask never runs from this method.
-            jogTask = new Task(JogTask, token.Token );
+            // Each start moves the demo axis one jog step.
+            jogTask = Task.Factory.StartNew(JogTask, token.Token);
 
 			return MotionErrorCode.NoError;
         }

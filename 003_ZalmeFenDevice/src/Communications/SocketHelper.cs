@@ -216,6 +216,8 @@ namespace ZalmeFen.Device.Communications
             {
                 return;
             }
+            // No bytes means the connection was closed, which also ends the receive chain.
+            if (readCount == 0) return;
             if (readCount > 0)
             {
                 byte[] dataByte = new byte[readCount];

@@ -121,8 +121,8 @@ namespace ZalmeFen.Device.ElectricEnergyMeter
             set
             {
                 // Equal hash codes are treated as equal values, so distinct values that collide
-                // never raise the change event. Throws while value_ is still null.
-                if (value_.GetHashCode() == value.GetHashCode())
+                // never raise the change event. The first value always counts as a change.
+                if (value_ != null && value_.GetHashCode() == value.GetHashCode())
                     return;
                 value_ = value;
                 RaiseValueChanged(Name);

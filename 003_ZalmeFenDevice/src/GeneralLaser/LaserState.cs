@@ -86,7 +86,7 @@ namespace ZalmeFen.Device.GeneralLaser
     /// <summary>
     /// 激光器状态
     /// </summary>
-    public abstract class LaserState : ILaserState
+    public abstract class LaserState : ILaserState, ICircleCallback
     {
         protected System.Action onUpdate;
 

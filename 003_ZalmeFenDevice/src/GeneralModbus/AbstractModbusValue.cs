@@ -52,15 +52,14 @@ namespace ZalmeFen.Device.GeneralModbus
                 return value;
             }
 
-            // The range checks test referenceValue, the old target, not the incoming value, so a
-            // new out-of-range value passes and only fails on the next set.
+            // The incoming value is checked against the range before it becomes the target.
             set
             {
-                if (referenceValue.CompareTo(this.max) == 1)
+                if (value.CompareTo(this.max) == 1)
                 {
                     throw new ComArgsException(true);
                 }
-                if (referenceValue.CompareTo(this.min) == -1)
+                if (value.CompareTo(this.min) == -1)
                 {
                     throw new ComArgsException(false);
                 }

@@ -97,11 +97,10 @@ namespace ZalmeFen.Device.GeneralModbus
         {
             try
             {
-                // Subscribes before the token and queue exist, so a change event in this gap finds
-                // a null or old queue.
-                Subscribe();
+                // The token and queue exist before the change events are subscribed.
                 cancelToken = new CancellationTokenSource();
                 DataConsumer = new BlockingCollection<IComValue>();
+                Subscribe();
                 var list = values.GetEnumerator();
 
                 // Seeds one poll value; an empty circle group leaves the queue empty and the loop
@@ -130,11 +129,9 @@ namespace ZalmeFen.Device.GeneralModbus
                         }
                         else
                         {
-                            // Wraps to the first value; with an empty group MoveNext fails and
-                            // Current is invalid here.
+                            // Wraps to the first value; an empty group queues nothing.
                             list = values.GetEnumerator();
-                            list.MoveNext();
-                            DataConsumer.Add(list.Current);
+                            if (list.MoveNext()) DataConsumer.Add(list.Current);
                         }
                     }
 

@@ -152,7 +152,7 @@ namespace ZalmeFen.DeviceShared.Communications
         /// <param name="e"></param>
         private void Port_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            lock (writeReadLocker)
+            // Not under writeReadLocker: SendData holds it while it waits for this handler.
             {
                 // The 100 ms wait lets more bytes of the reply arrive, so the whole reply is more
                 // likely to be read in one go.
