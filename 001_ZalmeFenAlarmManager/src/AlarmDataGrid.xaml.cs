@@ -1,7 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Collections.Generic;
-using MaxwellFramework.Core;
+using ZallavoFramework.Core;
 using StyletIoC;
 using System.Linq;
 

@@ -3,6 +3,7 @@ using ZallavoControl.Language;
 using ZallavoFramework.Core.Base;
 using ZallavoFramework.Core.Help;
 using ZallavoFramework.Core.Interfaces;
+using Stylet;
 using StyletIoC;
 using System;
 using System.Collections.Generic;

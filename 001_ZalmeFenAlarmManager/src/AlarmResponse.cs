@@ -18,5 +18,22 @@ namespace ZalmeFen.AlarmManager
                 this.Response = value;
             }
         }
+
+        public string SolvedByOthersSolution { get; set; }
+
+        public event System.Action SolvedByOthers;
+
+        /// <summary>
+        /// The response itself is the data sent on when the alarm is resolved.
+        /// </summary>
+        public object DataVector => Response;
+
+        /// <summary>
+        /// Tells those waiting that the alarm was resolved elsewhere.
+        /// </summary>
+        public void SendDataVector()
+        {
+            SolvedByOthers?.Invoke();
+        }
     }
 }

@@ -1,8 +1,8 @@
-using MaxwellControl.Language;
-using MaxwellFramework.Core.Data;
-using MaxwellFramework.Core.Events;
-using MaxwellFramework.Library;
-using MaxWellGeneralLog.Extension;
+using ZallavoControl.Language;
+using ZallavoFramework.Core.Data;
+using ZallavoFramework.Core.Events;
+using ZallavoFramework.Library;
+using ZallaVoGeneralLog.Extension;
 using Stylet;
 using StyletIoC.Internal;
 using System;
@@ -86,19 +86,65 @@ namespace ZalmeFen.AlarmManager
                     HandleType(type);
                 }
             }
+            isOpen = true;
             return true;
         }
 
         public bool Close()
         {
+            isOpen = false;
             return true;
+        }
+
+        private bool isOpen;
+
+        /// <summary>
+        /// 报警信息列表：报警表中定义的每个报警
+        /// </summary>
+        public Dictionary<long, AlarmInfo> AlarmInfos
+        {
+            get
+            {
+                DataTable dt = SqliteHelper.GetDataTable("Select * from AlarmLookupTab");
+                return TabletoListHelper.TableToListModel<AlarmInfo>(dt).ToDictionary(info => info.AlarmID);
+            }
+        }
+
+        /// <summary>
+        /// 运行一个报警：自定义报警码(0-9999)需绑定报警操作过程；已在报警中的报警码不再运行。
+        /// </summary>
+        public RunResult RunAlarm(long alarmID)
+        {
+            if (!isOpen) return RunResult.NotOpen;
+            if (alarmID < 0) return RunResult.Fail;
+            if (alarmID < 10000 && !customizeAlarmIdDict.ContainsKey(alarmID)) return RunResult.NotBind;
+            lock (recordAlarmCodes)
+            {
+                if (recordAlarmCodes.Contains(alarmID)) return RunResult.AlreadyRun;
+            }
+            HandleAlarmAsync(alarmID);
+            return RunResult.Sucess;
+        }
+
+        /// <summary>
+        /// 释放一个报警：仅对正在报警的报警码有效
+        /// </summary>
+        public RunResult ReleaseAlarm(long alarmID)
+        {
+            if (!isOpen) return RunResult.NotOpen;
+            lock (recordAlarmCodes)
+            {
+                if (!recordAlarmCodes.Contains(alarmID)) return RunResult.Fail;
+            }
+            HandleAlarmSolved(alarmID);
+            return RunResult.Sucess;
         }
 
         private void HandleType(Type type)
         {
-            //获取当前 类型中的自定义特性情况
-            var ids = type.GetCustomAttribute<AlarmIDAttribute>()?.AlarmID;
-            if (ids != null)
+            //获取当前 类型中的自定义特性情况（特性可重复标注，合并所有报警ID）
+            var ids = type.GetCustomAttributes<AlarmIDAttribute>().SelectMany(attr => attr.AlarmID).Distinct().ToList();
+            if (ids.Count > 0)
             {
                 foreach (var id in ids)
                 {
@@ -153,10 +199,10 @@ namespace ZalmeFen.AlarmManager
                 stringBuilder.Append(" GROUP BY AlarmID");
                 DataTable dt = SqliteHelper.GetDataTable(stringBuilder.ToString());
                 infoList = TabletoListHelper.TableToListModel<AlarmTableItem>(dt);
-                if (infoList == null || infoList.Count == 0)
                 {
                     if (infoList == null) infoList = new List<AlarmTableItem>();
-                    foreach (long item in codeList)
+                    // 报警表中没有的报警码以占位信息列出
+                    foreach (long item in codeList.Where(code => !infoList.Any(info => info.AlarmID == code)).Distinct().ToList())
                     {
                         infoList.Add(new AlarmTableItem() { AlarmID = item, AlarmMessage = "Undefined AlarmID, Please Check Database File", AlarmMessageEN = "Undefined AlarmID, Please Check Database File", AlarmReason = "", AlarmType = "", AlarmLevel = "", AlarmSolution = "", TriggerTime = DateTime.Now });
                     }
@@ -259,8 +305,8 @@ namespace ZalmeFen.AlarmManager
             {
                 foreach (var alarmCode in this.UnresolvedAlarms)
                 {
-                    // 移除非自定义自动清除的报警
-                    if (alarmCode < 10000)
+                    // 移除非自定义自动清除的报警（PLC报警码从10000起，等待解除信号）
+                    if (alarmCode >= 10000)
                     {
                         _resolvedPLCAlarm.Add(alarmCode);
                     }

@@ -1,7 +1,7 @@
 using LiveCharts;
 using LiveCharts.Defaults;
 using LiveCharts.Wpf;
-using MaxwellControl.Controls;
+using ZallavoControl.Controls;
 using Microsoft.Win32;
 using ZalmeFen.AlarmManager.Enums;
 using Stylet;
@@ -15,8 +15,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.IO;
-using MaxwellFramework.Core.Common;
-using MessageBox = MaxwellControl.Controls.MessageBox;
+using ZallavoFramework.Core.Common;
+using MessageBox = ZallavoControl.Controls.MessageBox;
 
 namespace ZalmeFen.AlarmManager
 {
@@ -625,7 +625,7 @@ namespace ZalmeFen.AlarmManager
             {
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    MessageBox.Show(MaxwellControl.Language.LangGet.GetMessage("AlarmViewExportSuccess"));
+                    MessageBox.Show(ZallavoControl.Language.LangGet.GetMessage("AlarmViewExportSuccess"));
                 });
             }
         }
@@ -668,37 +668,37 @@ namespace ZalmeFen.AlarmManager
                 case QuickQueryEnum.置空:
                     _IsChange = HandelQuickQueryNullAndAll(_IsChange);
                     break;
-                case QuickQueryEnum.最近一分钟:
+                case QuickQueryEnum.前一分钟:
                     HandelReduceMin(ref _minute, 1);
                     break;
-                case QuickQueryEnum.最近十分钟:
+                case QuickQueryEnum.前十分钟:
                     HandelReduceMin(ref _minute, 10);
                     break;
-                case QuickQueryEnum.最近半小时:
+                case QuickQueryEnum.前三十分钟:
                     HandelReduceMin(ref _minute, 30);
                     break;
-                case QuickQueryEnum.最近一小时:
+                case QuickQueryEnum.前一小时:
                     HandelReduceHour(ref _hour, 1);
                     break;
-                case QuickQueryEnum.最近三小时:
+                case QuickQueryEnum.前三小时:
                     HandelReduceHour(ref _hour, 3);
                     break;
-                case QuickQueryEnum.最近十二小时:
+                case QuickQueryEnum.前十二小时:
                     HandelReduceHour(ref _hour, 12);
                     break;
-                case QuickQueryEnum.最近一天:
+                case QuickQueryEnum.前一天:
                     HandelReduceDay(ref _day, 1);
                     break;
-                case QuickQueryEnum.最近三天:
+                case QuickQueryEnum.前三天:
                     HandelReduceDay(ref _day, 3);
                     break;
-                case QuickQueryEnum.最近十天:
+                case QuickQueryEnum.前十天:
                     HandelReduceDay(ref _day, 10);
                     break;
-                case QuickQueryEnum.最近一个月:
+                case QuickQueryEnum.前一个月:
                     HandelReduceMonth(ref _month, 1);
                     break;
-                case QuickQueryEnum.查询所有日志:
+                case QuickQueryEnum.全部:
                     HandelSelectAllLog();
                     // The all-records preset sets both dates itself, so the shared start/end
                     // assignment below is skipped.

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using MaxwellFramework.Core;
+using ZallavoFramework.Core;
 using StyletIoC;
 
 namespace ZalmeFen.AlarmManager
@@ -10,5 +10,9 @@ namespace ZalmeFen.AlarmManager
     /// </summary>
     public partial class AlarmView : UserControl
     {
+        public AlarmView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,11 +1,12 @@
-using MaxwellControl.Controls;
-using MaxwellControl.Language;
-using MaxwellFramework.Core;
-using MaxwellFramework.Core.Common;
-using MaxwellFramework.Core.Interfaces;
-using MaxWellGeneralLog;
+using ZallavoControl.Controls;
+using ZallavoControl.Language;
+using ZallavoFramework.Core;
+using ZallavoFramework.Core.Common;
+using ZallavoFramework.Core.Interfaces;
+using ZallaVoGeneralLog;
 using Microsoft.Win32;
 using ZalmeFen.AlarmManager.ViewModel;
+using Stylet;
 using StyletIoC;
 using System;
 using System.Collections.Generic;
@@ -353,7 +354,7 @@ namespace ZalmeFen.AlarmManager
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show(ex.Message, null, "", MessageBoxButton.OK, MessageBoxImage.Hand);
+                ZallavoControl.Controls.MessageBox.Show(ex.Message, null, "", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
 
@@ -416,7 +417,7 @@ namespace ZalmeFen.AlarmManager
                 // Exports only the rows on the current page, as last queried.
                 if(ResolvedAlarms.Any() == false)
                 {
-                    MaxwellControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewErrorNoMessage"));
+                    ZallavoControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewErrorNoMessage"));
                     return;
                 }
                 var saveFileDialog = new SaveFileDialog()
@@ -440,7 +441,7 @@ namespace ZalmeFen.AlarmManager
                     bool isSuccess = ExcelHelper.SaveDataToCSVFile<AlarmTableItem>(ResolvedAlarms, file.FullName);
                     if (isSuccess)
                     {
-                        MaxwellControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewExportSuccess"));
+                        ZallavoControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewExportSuccess"));
                     }
                 }
             }
@@ -459,7 +460,7 @@ namespace ZalmeFen.AlarmManager
                 var list = AlarmService.QueryResolvedAlarms(filter.ToString(), 0,0);
                 if (list.Any() == false)
                 {
-                    MaxwellControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewErrorNoMessage"));
+                    ZallavoControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewErrorNoMessage"));
                     return;
                 }
                 var saveFileDialog = new SaveFileDialog()
@@ -481,7 +482,7 @@ namespace ZalmeFen.AlarmManager
                     bool isSuccess = ExcelHelper.SaveDataToCSVFile<AlarmTableItem>(list, file.FullName);
                     if(isSuccess)
                     {
-                        MaxwellControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewExportSuccess"));
+                        ZallavoControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewExportSuccess"));
                     }
                 }
             }
@@ -527,7 +528,7 @@ namespace ZalmeFen.AlarmManager
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewErrorConnectDevice") + "\r\n" + ex.Message);
+                ZallavoControl.Controls.MessageBox.Show(LangGet.GetMessage("AlarmViewErrorConnectDevice") + "\r\n" + ex.Message);
             }
         }
 
@@ -539,7 +540,7 @@ namespace ZalmeFen.AlarmManager
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show(ex.Message);
+                ZallavoControl.Controls.MessageBox.Show(ex.Message);
             }
         }
 

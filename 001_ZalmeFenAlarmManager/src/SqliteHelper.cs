@@ -5,7 +5,7 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.Linq;
-using MaxWellGeneralLog.Extension;
+using ZallaVoGeneralLog.Extension;
 
 namespace ZalmeFen.AlarmManager
 {
@@ -31,9 +31,9 @@ namespace ZalmeFen.AlarmManager
             {
                 _pathDefault = config.AppSettings.Settings["LocalDataPath"].Value;
             }
-            // The file path is always <base>\Database\MaxwellDatabase.db under the chosen base
+            // The file path is always <base>/Database/MaxwellDatabase.db under the chosen base
             // folder.
-            conStr = string.Format("Data Source= {0}\\Database\\MaxwellDatabase.db; Integrated Security='True';Version=3;", _pathDefault);
+            conStr = string.Format("Data Source= {0}; Integrated Security='True';Version=3;", System.IO.Path.Combine(_pathDefault, "Database", "MaxwellDatabase.db"));
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using MaxwellControl.Controls;
+using ZallavoControl.Controls;
 using ZalmeFen.Device;
 using System;
 using System.ComponentModel;
@@ -32,7 +32,7 @@ namespace ZalmeFen.Controls.UIControl
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show(ex.Message);
+                ZallavoControl.Controls.MessageBox.Show(ex.Message);
             }
 
         }
@@ -49,7 +49,7 @@ namespace ZalmeFen.Controls.UIControl
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show(ex.Message);
+                ZallavoControl.Controls.MessageBox.Show(ex.Message);
             }
         }
         #endregion

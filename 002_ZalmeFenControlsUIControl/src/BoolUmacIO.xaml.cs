@@ -1,4 +1,4 @@
-using MaxwellControl.Controls;
+using ZallavoControl.Controls;
 using ZalmeFen.Device;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,4 @@
-using MaxwellControl.Controls;
+using ZallavoControl.Controls;
 using ZalmeFen.Device;
 using System.ComponentModel;
 using System.Windows;

@@ -1,5 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Stylet;
+using ZallavoFramework.Core.Base;
+using ZallavoFramework.Core.Interfaces;
+using ZalmeFen.AlarmManager;
 using ZalmeFen.Device;
 using ZalmeFen.Device.Drivers;
 using ZalmeFen.Device.Interface;
@@ -7,14 +13,58 @@ using ZalmeFen.Device.Interface;
 namespace ZalmeFen.Example
 {
     /// <summary>
-    /// Plays the host: opens the configured devices through their POs and prints what each reports.
+    /// Plays the host: opens the configured devices through their POs and prints what each reports,
+    /// then loads the alarm module, raises the alarm codes given on the command line and prints the
+    /// current alarms and the recorded history.
     /// </summary>
     internal static class Program
     {
         private static void Main(string[] args)
         {
+            if (args.Length == 0 || !args.All(a => long.TryParse(a, out _)))
+            {
+                Console.WriteLine("usage: ZalmeFen.Example <alarm code> [<alarm code> ...]   (for example 10001 10002)");
+                return;
+            }
             // As a host started from its own folder: the library looks up DeviceMoudles and NLog.dll there.
             Environment.CurrentDirectory = AppContext.BaseDirectory;
+            OpenDevices();
+            RaiseAlarms(args.Select(long.Parse).ToList());
+        }
+
+        private static void RaiseAlarms(System.Collections.Generic.List<long> codes)
+        {
+            var module = new AlarmModule();
+            MwBootstrapper.BuildContainer(new MwModule[] { module }, new[] { typeof(Program).Assembly, typeof(AlarmModule).Assembly });
+            var projectManager = new ProjectManager();
+            // The alarm procedures are looked up in the host's own assemblies.
+            module.PrepareForInit(projectManager, new[] { typeof(Program).Assembly });
+            foreach (var (title, result) in projectManager.RunInitTasks())
+            {
+                Console.WriteLine($"{title}: {(result ? "done" : "failed")}");
+            }
+
+            var alarms = IoC.Get<IAlarmManager>();
+            foreach (var code in codes)
+            {
+                alarms.HandleAlarmAsync(code);
+            }
+            for (int i = 0; i < 50 && !codes.All(alarms.UnresolvedAlarms.Contains); i++) Thread.Sleep(100);
+
+            Console.WriteLine("Current alarms:");
+            foreach (var alarm in alarms.GetAllAlarmInfo())
+            {
+                Console.WriteLine($"  {alarm.AlarmID} {alarm.AlarmLevel} {alarm.AlarmMessage} ({alarm.TriggerTime:yyyy-MM-dd HH:mm:ss})");
+            }
+            Console.WriteLine($"History ({alarms.GetQueryRecordCount("")} records, newest first):");
+            foreach (var record in alarms.QueryResolvedAlarms(" order by record.TriggerTime desc", 1, 10))
+            {
+                Console.WriteLine($"  {record.TriggerTime:yyyy-MM-dd HH:mm:ss} {record.AlarmID} {record.AlarmMessage}");
+            }
+        }
+
+        private static void OpenDevices()
+        {
             Console.WriteLine($"Demo: {DeviceManagement.GetInstance().IsDemo}");
             var pos = ModelTypeNames.PO2BOpen;
             Console.WriteLine($"{pos.Count} device(s) configured in {ModelTypeNames.GetPath(typeof(PersistenceObject)).Replace("PersistenceObject.xml", "")}");

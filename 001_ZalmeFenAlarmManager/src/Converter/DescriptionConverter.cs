@@ -1,4 +1,4 @@
-using MaxwellControl.Language;
+using ZallavoControl.Language;
 
 using System;
 using System.Globalization;

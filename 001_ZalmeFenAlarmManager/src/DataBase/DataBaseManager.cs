@@ -3,6 +3,7 @@ using ZalmeFen.AlarmManager.Interface;
 
 using System;
 using System.Collections.Generic;
+using Stylet;
 
 namespace ZalmeFen.AlarmManager.DataBase
 {

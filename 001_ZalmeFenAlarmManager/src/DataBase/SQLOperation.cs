@@ -1,4 +1,4 @@
-using MaxWellGeneralLog.Extension;
+using ZallaVoGeneralLog.Extension;
 
 using ZalmeFen.AlarmManager.Interface;
 

@@ -1,9 +1,9 @@
-using MaxwellControl.Controls;
-using MaxwellControl.Language;
-using MaxwellFramework.Core;
-using MaxwellFramework.Core.Attributes;
-using MaxwellFramework.Core.Events;
-using MaxWellGeneralLog.Extension;
+using ZallavoControl.Controls;
+using ZallavoControl.Language;
+using ZallavoFramework.Core;
+using ZallavoFramework.Core.Attributes;
+using ZallavoFramework.Core.Events;
+using ZallaVoGeneralLog.Extension;
 using ZalmeFen.AlarmManager.Data;
 using ZalmeFen.AlarmManager.DataBase;
 using ZalmeFen.AlarmManager.Enums;
@@ -130,7 +130,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
 
         private DateTime? _nowCountEndTime = null;
 
-        private QuickQueryEnum currentQuickQuery = QuickQueryEnum.All;
+        private QuickQueryEnum currentQuickQuery = QuickQueryEnum.置空;
 
         public QuickQueryEnum CurrentQuickQuery { get => currentQuickQuery; set { currentQuickQuery = value; OnPropertyChanged("CurrentQuickQuery"); } }
 
@@ -215,7 +215,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
             MTBAParameter.MTBFParameterItemList.Clear();
             // The quick range is applied before CheckDateTime, so the computed start and end are
             // then clamped and ordered. The result is snapshotted into the _nowCount fields.
-            if (CurrentQuickQuery != QuickQueryEnum.All)
+            if (CurrentQuickQuery != QuickQueryEnum.置空)
             {
                 HandelQuickQuery();
             }
@@ -229,7 +229,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
                 // return.
                 if (_currentRecipeId == "")
                 {
-                    MaxwellControl.Controls.MessageBox.Show(LangGet.GetMessage("MTBAViewModelNoApplyRecipe"));
+                    ZallavoControl.Controls.MessageBox.Show(LangGet.GetMessage("MTBAViewModelNoApplyRecipe"));
                     return;
                 }
                 // Current-recipe queries always use row number 1, while QueryAllClick numbers
@@ -245,7 +245,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show(ex.ToString());
+                ZallavoControl.Controls.MessageBox.Show(ex.ToString());
             }
             finally
             {
@@ -262,7 +262,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
             QueryButtonIsEnabled = false;
             MTBAParameter.MTBAParameterItemList.Clear();
             MTBAParameter.MTBFParameterItemList.Clear();
-            if (CurrentQuickQuery != QuickQueryEnum.All)
+            if (CurrentQuickQuery != QuickQueryEnum.置空)
             {
                 HandelQuickQuery();
             }
@@ -295,7 +295,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show(ex.ToString());
+                ZallavoControl.Controls.MessageBox.Show(ex.ToString());
                 QueryButtonIsEnabled = false;
                 if (System.Windows.MessageBox.Show(LangGet.GetMessage("MTBAViewModelDatabaseConnectionFailure"), LangGet.GetMessage("MTBAViewModelTip"), MessageBoxButton.OK,
                     MessageBoxImage.None, MessageBoxResult.OK, MessageBoxOptions.ServiceNotification) == MessageBoxResult.OK)
@@ -341,7 +341,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
             }
             catch (Exception ex)
             {
-                MaxwellControl.Controls.MessageBox.Show("异常信息:" + ex.Message, null, "提示", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.None);
+                ZallavoControl.Controls.MessageBox.Show("异常信息:" + ex.Message, null, "提示", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.None);
             }
 
 
@@ -410,7 +410,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    MaxwellControl.Controls.MessageBox.Show(ex.ToString());
+                    ZallavoControl.Controls.MessageBox.Show(ex.ToString());
                 }
 
 
@@ -472,7 +472,7 @@ namespace ZalmeFen.AlarmManager.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    MaxwellControl.Controls.MessageBox.Show(ex.ToString());
+                    ZallavoControl.Controls.MessageBox.Show(ex.ToString());
                 }
 
 
@@ -500,42 +500,42 @@ namespace ZalmeFen.AlarmManager.ViewModel
 
             switch (currentQuickQuery)
             {
-                case QuickQueryEnum.All:
+                case QuickQueryEnum.置空:
                     _IsChange = HandelQuickQueryNullAndAll(_IsChange);
                     break;
-                case QuickQueryEnum.LastMinute:
+                case QuickQueryEnum.前一分钟:
                     HandelReduceMin(ref _minute, 1);
                     break;
-                case QuickQueryEnum.LastTenMinute:
+                case QuickQueryEnum.前十分钟:
                     HandelReduceMin(ref _minute, 10);
                     break;
-                case QuickQueryEnum.LastThirtyMinute:
+                case QuickQueryEnum.前三十分钟:
                     HandelReduceMin(ref _minute, 30);
                     break;
-                case QuickQueryEnum.LastHour:
+                case QuickQueryEnum.前一小时:
                     HandelReduceHour(ref _hour, 1);
                     break;
-                case QuickQueryEnum.LastThreeHours:
+                case QuickQueryEnum.前三小时:
                     HandelReduceHour(ref _hour, 3);
                     break;
-                case QuickQueryEnum.LastTwelveHours:
+                case QuickQueryEnum.前十二小时:
                     HandelReduceHour(ref _hour, 12);
                     break;
-                case QuickQueryEnum.LastDay:
+                case QuickQueryEnum.前一天:
                     HandelReduceDay(ref _day, 1);
                     break;
-                case QuickQueryEnum.LastThreeDays:
+                case QuickQueryEnum.前三天:
                     HandelReduceDay(ref _day, 3);
                     break;
-                case QuickQueryEnum.LastTenDays:
+                case QuickQueryEnum.前十天:
                     HandelReduceDay(ref _day, 10);
                     break;
-                case QuickQueryEnum.LastMonth:
+                case QuickQueryEnum.前一个月:
                     HandelReduceMonth(ref _month, 1);
                     break;
                 // The full-log range starts at 2000-01-01 and needs no day clamping, so _IsChange
                 // is cleared to skip the rebuild below.
-                case QuickQueryEnum.SelectAllLog:
+                case QuickQueryEnum.全部:
                     HandelSelectAllLog();
                     _IsChange = false;
                     break;

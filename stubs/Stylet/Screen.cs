@@ -1,0 +1,51 @@
+// Stand-in for Stylet's Screen: a view model that knows its view and is told when it is
+// activated and when its view has loaded.
+using System.Windows;
+
+namespace Stylet
+{
+    public interface IViewAware
+    {
+        UIElement View { get; }
+
+        void AttachView(UIElement view);
+    }
+
+    public class Screen : PropertyChangedBase, IViewAware
+    {
+        public UIElement View { get; private set; }
+
+        public bool IsActive { get; private set; }
+
+        /// <summary>
+        /// Keeps the view and calls OnViewLoaded once it has loaded.
+        /// </summary>
+        public virtual void AttachView(UIElement view)
+        {
+            View = view;
+            if (view is FrameworkElement element)
+            {
+                if (element.IsLoaded) OnViewLoaded();
+                else element.Loaded += (s, e) => OnViewLoaded();
+            }
+        }
+
+        /// <summary>
+        /// Activates the screen once; OnActivate runs on the first call.
+        /// </summary>
+        public void Activate()
+        {
+            if (IsActive) return;
+            IsActive = true;
+            OnActivate();
+        }
+
+        protected virtual void OnActivate()
+        {
+        }
+
+        protected virtual void OnViewLoaded()
+        {
+        }
+    }
+}
