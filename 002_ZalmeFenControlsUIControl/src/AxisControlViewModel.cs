@@ -240,7 +240,7 @@ namespace ZalmeFen.Controls.UIControl
                     {
                         Header = LangGet.GetMessage("AxisControlViewAcceleration"),
                         Width = new DataGridLength(1, DataGridLengthUnitType.Star),
-                        Binding = new Binding("Axis.Param.Acc") { StringFormat = "{0:F4}" }
+                        Binding = new Binding("Axis.Param.Accelerate") { StringFormat = "{0:F4}" }
                     });
 
                     //Jerk
@@ -256,7 +256,7 @@ namespace ZalmeFen.Controls.UIControl
                     {
                         Header = LangGet.GetMessage("AxisControlViewDeceleration"),
                         Width = new DataGridLength(1, DataGridLengthUnitType.Star),
-                        Binding = new Binding("Axis.Param.Dec") { StringFormat = "{0:F4}" }
+                        Binding = new Binding("Axis.Param.Decelerate") { StringFormat = "{0:F4}" }
                     });
                 }
                 else if (dataGrid.Columns.Count == 10 && isShowAllColumns == false)
@@ -385,7 +385,7 @@ namespace ZalmeFen.Controls.UIControl
                     selectedAxisState.PropertyChanged += SelectedAxisState_PropertyChanged;
                     // HomeMode 10000 switches off the homing requirement for this axis. The move
                     // methods then skip the not-homed check.
-                    if (selectedAxisState.Axis.PO.HomeMode == (HomeDir)10000)
+                    if (selectedAxisState.Axis.PO.HomeMode == HomeMode.HOME_MODE_NO_HOME)
                     {
                         IsHomeEnable = false;
                     }
@@ -469,7 +469,7 @@ namespace ZalmeFen.Controls.UIControl
                         case AxisDirection.Z:
                             AxisType = UIControl.Axis.AxisType.Z;
                             break;
-                        case AxisDirection.T:
+                        case AxisDirection.TH:
                             AxisType = UIControl.Axis.AxisType.Theta;
                             break;
                     }

@@ -10,6 +10,7 @@ using ZalmeFen.Device.Drivers;
 using ZalmeFen.Device.Model;
 using ZalmeFen.Device.Motion;
 using ZalmeFen.ManagerService;
+using ZalmeFen.Controls.UIControl.ViewModel;
 using SemiconductorVisionAlgorithm;
 using SemiconductorVisionAlgorithm.SemiCalib;
 using System;
@@ -705,14 +706,14 @@ namespace ZalmeFen.Controls.UIControl
             try
             {          
                 // 当前状态 
-                var openRlt = DriverLibResult.Ok;
+                var openRlt = DriverLibResult.DriverLibNoError;
                 if (camera.IsOpen)
                 {
                     return true;
                 }
 
                 openRlt = camera.ReOpen();
-                if (openRlt != DriverLibResult.Ok && openRlt != DriverLibResult.AlreadyOpened)
+                if (openRlt != DriverLibResult.DriverLibNoError && openRlt != DriverLibResult.DriverLibDeviceAlreadyOpen)
                 {
                     MessageBox.Show(camera.DeviceName + " Reopen 异常,ErrorCode:" + openRlt.ToString());
                     return false;

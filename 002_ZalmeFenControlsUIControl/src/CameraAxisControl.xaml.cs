@@ -1,6 +1,7 @@
 using ZalmeFen.Controls.ControlCanvas.DrawingControl;
 using ZalmeFen.Device.Motion;
 using ZalmeFen.ManagerService;
+using ZalmeFen.Controls.UIControl.ViewModel;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -71,7 +72,7 @@ namespace ZalmeFen.Controls.UIControl
             new PropertyMetadata(0.0));
 
         public static readonly DependencyProperty UCSProperty =
-                        DependencyProperty.Register("UCS", typeof(UCS), typeof(CameraAxisControl), new PropertyMetadata(UCS.USER));
+                        DependencyProperty.Register("UCS", typeof(UCS), typeof(CameraAxisControl), new PropertyMetadata(UCS.WESN));
 
         /// <summary>
         /// Replaced by CameraChanged on each tab switch; the axis StateChanged handlers are moved

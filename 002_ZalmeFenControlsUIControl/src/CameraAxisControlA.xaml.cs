@@ -6,6 +6,7 @@ using ZalmeFen.Device;
 using ZalmeFen.Device.Drivers;
 using ZalmeFen.Device.Motion;
 using ZalmeFen.ManagerService;
+using ZalmeFen.Controls.UIControl.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -284,7 +285,7 @@ namespace ZalmeFen.Controls.UIControl
         public static readonly DependencyProperty UCSProperty =
             DependencyProperty.Register("UCS",
                 typeof(UCS), typeof(CameraAxisControlA),
-                new PropertyMetadata(UCS.RealD));
+                new PropertyMetadata(UCS.WESN));
 
         #endregion UCS 依赖属性
 
@@ -815,7 +816,7 @@ namespace ZalmeFen.Controls.UIControl
 
         public static readonly DependencyProperty IsEnableThetaProperty =
             DependencyProperty.Register("IsEnableTheta",
-                typeof(bool), typeof(AxisControllerA),
+                typeof(bool), typeof(CameraAxisControlA),
                 new PropertyMetadata(true));
 
         /// <summary>
@@ -829,7 +830,7 @@ namespace ZalmeFen.Controls.UIControl
 
         public static readonly DependencyProperty IsEnableZProperty =
             DependencyProperty.Register("IsEnableZ",
-                typeof(bool), typeof(AxisControllerA),
+                typeof(bool), typeof(CameraAxisControlA),
                 new PropertyMetadata(true));
         #endregion
 

@@ -6,6 +6,7 @@ using ZalmeFen.Device.Drivers;
 using ZalmeFen.Device.GeneralLaser.Interface;
 using ZalmeFen.Device.Model;
 using ZalmeFen.Device.Motion;
+using ZalmeFen.ManagerService;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -469,7 +470,7 @@ namespace ZalmeFen.Controls.UIControl
                 // The order here is the order shown in the view; the Context texts are display
                 // labels.
                 _logModels.Add(new LogTypeModel { Context = "信息", Level = LogLevel.Info });
-                _logModels.Add(new LogTypeModel { Context = "警告", Level = LogLevel.Warning });
+                _logModels.Add(new LogTypeModel { Context = "警告", Level = LogLevel.Warn });
                 _logModels.Add(new LogTypeModel { Context = "错误", Level = LogLevel.Error });
                 _logModels.Add(new LogTypeModel { Context = "跟踪", Level = LogLevel.Trace });
                 DateTime curTime = DateTime.Now;

@@ -51,7 +51,7 @@ namespace ZalmeFen.Controls.UIControl
                 // e.g. velocity 5 gives 50.
                 dataContext.Axis.Param.JogAccDec = dataContext.Axis.Param.JogVelocity * 10.0;
                 // Press sends JogStart with true; JogMUp sends the same direction with false.
-                dataContext.Axis.JogStart(Dir.SUB, true);
+                dataContext.Axis.JogStart(Dir.Negative, true);
             }
             catch (Exception zallavoException)
             {
@@ -71,7 +71,7 @@ namespace ZalmeFen.Controls.UIControl
                     return;
                 ViewModel.MotionInitViewModel dataContext = this.DataContext as ViewModel.MotionInitViewModel;
                 dataContext.Axis.Param.JogAccDec = dataContext.Axis.Param.JogVelocity * 10.0;
-                dataContext.Axis.JogStart(Dir.SUB, false);
+                dataContext.Axis.JogStart(Dir.Negative, false);
             }
             catch (Exception zallavoException)
             {
@@ -96,7 +96,7 @@ namespace ZalmeFen.Controls.UIControl
                 }
 
                 dataContext.Axis.Param.JogAccDec = dataContext.Axis.Param.JogVelocity * 10.0;
-                dataContext.Axis.JogStart(Dir.ADD, true);
+                dataContext.Axis.JogStart(Dir.Positive, true);
             }
             catch (Exception zallavoException)
             {
@@ -112,7 +112,7 @@ namespace ZalmeFen.Controls.UIControl
                     return;
                 ViewModel.MotionInitViewModel dataContext = this.DataContext as ViewModel.MotionInitViewModel;
                 dataContext.Axis.Param.JogAccDec = dataContext.Axis.Param.JogVelocity * 10.0;
-                dataContext.Axis.JogStart(Dir.ADD, false);
+                dataContext.Axis.JogStart(Dir.Positive, false);
             }
             catch (Exception zallavoException)
             {
@@ -128,7 +128,7 @@ namespace ZalmeFen.Controls.UIControl
             if (this.DataContext == null)
                 return;
             ViewModel.MotionInitViewModel dataContext = this.DataContext as ViewModel.MotionInitViewModel;
-            dataContext.Axis.JogStart(Dir.SUB, false);
+            dataContext.Axis.JogStart(Dir.Negative, false);
         }
 
         private void JogPEnableChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -136,7 +136,7 @@ namespace ZalmeFen.Controls.UIControl
             if (this.DataContext == null)
                 return;
             ViewModel.MotionInitViewModel dataContext = this.DataContext as ViewModel.MotionInitViewModel;
-            dataContext.Axis.JogStart(Dir.ADD, false);
+            dataContext.Axis.JogStart(Dir.Positive, false);
         }
     }
 }

@@ -148,7 +148,7 @@ namespace ZalmeFen.Controls.UIControl
                             var result = lampCt.Open();
                             // Already connected counts as success, so reopening an open lamp still
                             // refreshes its channel values.
-                            if (result == DriverLibResult.Success || result == DriverLibResult.LampConnectAlready)
+                            if (result == DriverLibResult.DriverLibNoError || result == DriverLibResult.DriverLibDeviceAlreadyOpen)
                             {
                                 foreach (var item in cuController.Channels)
                                 {
@@ -171,7 +171,7 @@ namespace ZalmeFen.Controls.UIControl
                             // Already disconnected counts as success, so the view ends in the off
                             // state either way.
                             var result = lampCt.Close();
-                            if (result == DriverLibResult.Success || result == DriverLibResult.LampDisconnectAlready)
+                            if (result == DriverLibResult.DriverLibNoError || result == DriverLibResult.DriverLibDeviceAlreadyClose)
                             {
                                 cuController.IsTurnOn = false;
                                 cuController.CurrentChannel = null;
@@ -218,7 +218,7 @@ namespace ZalmeFen.Controls.UIControl
 
                     // The channel is marked open only when both device calls succeed, so a partial
                     // failure leaves the old display.
-                    if (result == DriverLibResult.Success && result1 == DriverLibResult.Success)
+                    if (result == DriverLibResult.DriverLibNoError && result1 == DriverLibResult.DriverLibNoError)
                     {
                         foreach (var item in cuController.Channels.Where(p => p.ChannelID == cuController.CurrentChannel.ChannelID))
                         {
@@ -247,7 +247,7 @@ namespace ZalmeFen.Controls.UIControl
                     System.Threading.Thread.Sleep(300);
                     var result1 = lampCt.Turn((uint)cuController.CurrentChannel.ChannelID, false);
 
-                    if (result == DriverLibResult.Success && result1 == DriverLibResult.Success)
+                    if (result == DriverLibResult.DriverLibNoError && result1 == DriverLibResult.DriverLibNoError)
                     {
                         foreach (var item in cuController.Channels.Where(p => p.ChannelID == cuController.CurrentChannel.ChannelID))
                         {
@@ -275,10 +275,10 @@ namespace ZalmeFen.Controls.UIControl
                     var lampCt = devList.GetDevice<IMwLamp>(cuController.ControllerName);
 
                     var result = lampCt.Open();
-                    if (result == DriverLibResult.Success || result == DriverLibResult.LampConnectAlready)
+                    if (result == DriverLibResult.DriverLibNoError || result == DriverLibResult.DriverLibDeviceAlreadyOpen)
                     {
                         result = lampCt.SetIntensity((uint)cuController.CurrentChannel.ChannelID, intensity);
-                        if (result == DriverLibResult.Success)
+                        if (result == DriverLibResult.DriverLibNoError)
                         {
                             foreach (var item in cuController.Channels.Where(p => p.ChannelID == cuController.CurrentChannel.ChannelID))
                             {
@@ -394,16 +394,16 @@ namespace ZalmeFen.Controls.UIControl
                             var lampCt = devList.GetDevice<IMwLamp>(ct.ControllerName);
                             if (lampCt.IsOpen)
                             {
-                                var result = DriverLibResult.Error;
-                                var result1 = DriverLibResult.Error;
+                                var result = DriverLibResult.DriverLibError;
+                                var result1 = DriverLibResult.DriverLibError;
                                 foreach (var item in ct.Channels)
                                 {
                                     result = lampCt.GetIntensity((uint)item.ChannelID, ref intensity);
                                     result1 = lampCt.GetState((uint)item.ChannelID, ref onOff);
                                     // Values are applied only when both reads succeed, so one bad
                                     // read keeps that channel's previous values.
-                                    if ((result == DriverLibResult.Success || result == DriverLibResult.LampConnectAlready) &&
-                                        (result1 == DriverLibResult.Success || result1 == DriverLibResult.LampConnectAlready))
+                                    if ((result == DriverLibResult.DriverLibNoError || result == DriverLibResult.DriverLibDeviceAlreadyOpen) &&
+                                        (result1 == DriverLibResult.DriverLibNoError || result1 == DriverLibResult.DriverLibDeviceAlreadyOpen))
                                     {
                                         item.Intensity = intensity;
                                         item.IsOpen = onOff;

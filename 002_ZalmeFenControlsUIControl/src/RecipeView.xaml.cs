@@ -99,7 +99,7 @@ namespace ZalmeFen.Controls.UIControl
                         if (draggedItem != null)
                         {
                             // Only file nodes move, and only while the service allows dragging.
-                            if (draggedItem.TreeType == RecipeTreeNode.NodeType.File)
+                            if (draggedItem.TreeType == 0) // 0: recipe, 1: folder
                             {
                                 RecipeService rs = (RecipeService)this.DataContext;
                                 if (!rs.AllowDrag)

@@ -84,7 +84,7 @@ namespace ZalmeFen.Controls.UIControl
             if (this.Slit != null)
             {
                 if (this.IsOpen) return;
-                if (this.Slit.Open() == DriverLibResult.NoError)
+                if (this.Slit.Open() == DriverLibResult.DriverLibNoError)
                 {
                     // This assignment triggers Init, so X, Y and CurDeg refresh right after a
                     // successful open.

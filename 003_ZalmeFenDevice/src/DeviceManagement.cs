@@ -14,7 +14,7 @@ namespace ZalmeFen.Device
 	/// <summary>
 	/// 设备生产工厂
 	/// </summary>
-	public class DeviceManagement
+	public class DeviceManagement : IDeviceManager, IDeviceList
 	{
 		/// <summary>
 		/// 是否为模拟
@@ -176,6 +176,19 @@ namespace ZalmeFen.Device
 
 			var container = new CompositionContainer(catalog);
 			container.ComposeParts(this);
+		}
+
+		/// <summary>
+		/// 已打开的设备（配置记录中已创建设备的）
+		/// </summary>
+		public List<T> GetDevices<T>()
+		{
+			return ModelTypeNames.PO2BOpen.Select(p => p.Device).OfType<T>().ToList();
+		}
+
+		public T GetDevice<T>(string name)
+		{
+			return ModelTypeNames.PO2BOpen.Where(p => p.CategoryName == name).Select(p => p.Device).OfType<T>().FirstOrDefault();
 		}
 
 		/// <summary>

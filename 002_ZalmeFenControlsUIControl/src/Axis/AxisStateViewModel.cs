@@ -232,8 +232,8 @@ namespace ZalmeFen.Controls.UIControl.Axis
 
             // Both jog directions are released before the stop, so a running jog in either
             // direction is ended as well. Stop checks neither the drive state nor the home state.
-            Axis.JogStart(Dir.CW, false);
-            Axis.JogStart(Dir.CCW, false);
+            Axis.JogStart(Dir.Positive, false);
+            Axis.JogStart(Dir.Negative, false);
             Axis.StopMove();
         }
 
@@ -362,7 +362,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
 
             // The Down handler starts the jog on press. The matching Up handler stops it on
             // release.
-            AxisMoveByVelocity(Dir.CCW, SelectedAxis.Velocity / 10, true);
+            AxisMoveByVelocity(Dir.Negative, SelectedAxis.Velocity / 10, true);
         }
 
         /// <summary>
@@ -373,7 +373,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
             if (SelectedAxis == null) 
                 return;
 
-            AxisMoveByVelocity(Dir.CCW, SelectedAxis.Velocity / 10, false);
+            AxisMoveByVelocity(Dir.Negative, SelectedAxis.Velocity / 10, false);
         }
 
         public void PositiveSlowScanDownCmd()
@@ -393,7 +393,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                 return;
             }
 
-            AxisMoveByVelocity(Dir.CW, SelectedAxis.Velocity / 10, true);
+            AxisMoveByVelocity(Dir.Positive, SelectedAxis.Velocity / 10, true);
         }
 
         public void PositiveSlowScanUpCmd()
@@ -401,7 +401,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
             if (SelectedAxis == null) 
                 return;
 
-            AxisMoveByVelocity(Dir.CW, SelectedAxis.Velocity / 10, false);
+            AxisMoveByVelocity(Dir.Positive, SelectedAxis.Velocity / 10, false);
         }
 
         public void NegativeScanDownCmd()
@@ -421,7 +421,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
             }
 
 
-            AxisMoveByVelocity(Dir.CCW, SelectedAxis.Velocity, true);
+            AxisMoveByVelocity(Dir.Negative, SelectedAxis.Velocity, true);
         }
 
         public void NegativeScanUpCmd()
@@ -429,7 +429,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
             if (SelectedAxis == null) 
                 return;
 
-            AxisMoveByVelocity(Dir.CCW, SelectedAxis.Velocity, false);
+            AxisMoveByVelocity(Dir.Negative, SelectedAxis.Velocity, false);
         }
 
         public void PositiveScanDownCmd()
@@ -449,7 +449,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                 return;
             }
 
-            AxisMoveByVelocity(Dir.CW, SelectedAxis.Velocity, true);
+            AxisMoveByVelocity(Dir.Positive, SelectedAxis.Velocity, true);
         }
 
         public void PositiveScanUpCmd()
@@ -457,7 +457,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
             if (SelectedAxis == null) 
                 return;
 
-            AxisMoveByVelocity(Dir.CW, SelectedAxis.Velocity, false);
+            AxisMoveByVelocity(Dir.Positive, SelectedAxis.Velocity, false);
         }
 
         /// <summary>

@@ -196,7 +196,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
         {
             // Does nothing until the view is attached, so toggling the flag early is picked up
             // again in OnViewLoaded.
-            AxisControlView axisCtrlView = base.View as AxisControlView;
+            IntIOAxisControlView axisCtrlView = base.View as IntIOAxisControlView;
             if (axisCtrlView != null)
             {
                 DataGrid dg = axisCtrlView.axisDG;
@@ -215,7 +215,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                     {
                         Header = "加速度",
                         Width = new DataGridLength(1, DataGridLengthUnitType.Star),
-                        Binding = new System.Windows.Data.Binding("Axis.Param.Acc") { StringFormat = "{0:F4}" }
+                        Binding = new System.Windows.Data.Binding("Axis.Param.Accelerate") { StringFormat = "{0:F4}" }
                     });
 
                     dg.Columns.Insert(4, new DataGridTextColumn()
@@ -229,7 +229,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                     {
                         Header = "减速度",
                         Width = new DataGridLength(1, DataGridLengthUnitType.Star),
-                        Binding = new System.Windows.Data.Binding("Axis.Param.Dec") { StringFormat = "{0:F4}" }
+                        Binding = new System.Windows.Data.Binding("Axis.Param.Decelerate") { StringFormat = "{0:F4}" }
                     });
                 }
                 else if (dg.Columns.Count == 10 && !isShowAllColumns)
@@ -376,7 +376,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                         case AxisDirection.Z:
                             this.AxisType = AxisType.Z;
                             break;
-                        case AxisDirection.Theta:
+                        case AxisDirection.TH:
                             this.AxisType = AxisType.Theta;
                             break;
                         default:

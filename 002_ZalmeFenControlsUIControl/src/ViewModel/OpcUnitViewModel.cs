@@ -294,7 +294,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 return;
             }
 
-            if (_oModel.DeviceStatus == DeviceStatus.Disconnected)
+            if (_oModel.DeviceStatus == DeviceStatus.UnConnected)
             {
                
                 _oModel.Connect();

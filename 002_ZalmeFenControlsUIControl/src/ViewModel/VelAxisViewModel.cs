@@ -3,6 +3,7 @@ using ZallavoControl.Language;
 using ZallavoFramework.Core.Common;
 using ZallavoFramework.Core.Common.Command;
 using ZallavoFramework.Core.Interfaces;
+using Stylet;
 using ZalmeFen.Device;
 using ZalmeFen.Device.Drivers;
 using ZalmeFen.Device.Model;
@@ -116,7 +117,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
 
         public void JogPUp()
         {
-            Axis.JogStart(Dir.Pos, false);
+            Axis.JogStart(Dir.Positive, false);
         }
 
         double _axisAbsoluatePos;
@@ -188,7 +189,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 foreach (var axispo in po.ListAxisCardParaPO)
                 {
                     //如果当前配置不属于虚拟轴，则为真实的轴卡，这里过滤掉
-                    if (axispo.Direction != AxisDirection.Virtual)
+                    if (axispo.Direction != AxisDirection.Vel)
                     {
                         continue;
                     }

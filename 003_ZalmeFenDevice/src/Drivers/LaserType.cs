@@ -183,5 +183,11 @@ namespace ZalmeFen.Device.Drivers
         /// </summary>
         [Description("MonacaP")]
         MonacaP,
+
+        /// <summary>
+        /// OPC激光单元
+        /// </summary>
+        [Description("OPC2LaserUnit")]
+        OPC2LaserUnit,
     }
 }
