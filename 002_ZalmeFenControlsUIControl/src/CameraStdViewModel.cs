@@ -483,9 +483,21 @@ namespace ZalmeFen.Controls.UIControl
             void QueryData(object s)
             {
                 ZallaVoGeneralLog.Query.FileLogQuery fileLogQuery = new ZallaVoGeneralLog.Query.FileLogQuery();
-                // The query spans the current min and max dates at day resolution. Its result is
-                // not stored here.
-                fileLogQuery.QueryByDate(ZallaVoGeneralLog.Query.EnumQueryTargetFlag.File, ZallaVoGeneralLog.Query.EnumQueryDateFlag.Day, StrMinDate, StrMaxDate);
+                // The query spans the current min and max dates at day resolution; its records
+                // are shown in LogRecords.
+                LogRecords = fileLogQuery.QueryByDate(ZallaVoGeneralLog.Query.EnumQueryTargetFlag.File, ZallaVoGeneralLog.Query.EnumQueryDateFlag.Day, StrMinDate, StrMaxDate);
+            }
+
+            private List<ZallaVoGeneralLog.Query.LogRecord> _logRecords = new List<ZallaVoGeneralLog.Query.LogRecord>();
+
+            public List<ZallaVoGeneralLog.Query.LogRecord> LogRecords
+            {
+                get { return _logRecords; }
+                set
+                {
+                    _logRecords = value;
+                    RaisePropertyChanged("LogRecords");
+                }
             }
 
             private List<LogTypeModel> _logModels = new List<LogTypeModel>();

@@ -1,33 +1,36 @@
 // Stand-in for Stylet's Screen: a view model that knows its view and is told when it is
-// activated and when its view has loaded.
+// activated and when its view has loaded. The view is held as object, so a screen's logic also
+// runs where no WPF is loaded.
 using System.Windows;
 
 namespace Stylet
 {
     public interface IViewAware
     {
-        UIElement View { get; }
+        object View { get; }
 
-        void AttachView(UIElement view);
+        void AttachView(object view);
     }
 
     public class Screen : PropertyChangedBase, IViewAware
     {
-        public UIElement View { get; private set; }
+        public object View { get; private set; }
 
         public bool IsActive { get; private set; }
 
         /// <summary>
         /// Keeps the view and calls OnViewLoaded once it has loaded.
         /// </summary>
-        public virtual void AttachView(UIElement view)
+        public virtual void AttachView(object view)
         {
             View = view;
-            if (view is FrameworkElement element)
-            {
-                if (element.IsLoaded) OnViewLoaded();
-                else element.Loaded += (s, e) => OnViewLoaded();
-            }
+            AttachLoaded((FrameworkElement)view);
+        }
+
+        private void AttachLoaded(FrameworkElement element)
+        {
+            if (element.IsLoaded) OnViewLoaded();
+            else element.Loaded += (s, e) => OnViewLoaded();
         }
 
         /// <summary>

@@ -40,6 +40,11 @@ namespace StyletIoC
 
         IInScopeBinding To(Type implementationType);
 
+        /// <summary>
+        /// The service is this one instance.
+        /// </summary>
+        void ToInstance(object instance);
+
         void ToAllImplementations(bool allowZeroImplementations = false, params Assembly[] assemblies);
     }
 
@@ -109,6 +114,11 @@ namespace StyletIoC
             }
 
             public void InSingletonScope() => registration.Singleton = true;
+
+            public void ToInstance(object instance)
+            {
+                builder.Registrations.Add(new Registration { Service = service, Implementation = instance.GetType(), Singleton = true, Instance = instance });
+            }
 
             public void ToAllImplementations(bool allowZeroImplementations = false, params Assembly[] assemblies)
             {

@@ -15,6 +15,17 @@ namespace Stylet.Xaml
         public static readonly DependencyProperty ModelProperty = DependencyProperty.RegisterAttached(
             "Model", typeof(object), typeof(View), new PropertyMetadata(null, OnModelChanged));
 
+        /// <summary>
+        /// The object {s:Action} calls; inherited by the elements below the view, item templates
+        /// included. Without it the element's DataContext is called.
+        /// </summary>
+        public static readonly DependencyProperty ActionTargetProperty = DependencyProperty.RegisterAttached(
+            "ActionTarget", typeof(object), typeof(View), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        public static object GetActionTarget(DependencyObject obj) => obj.GetValue(ActionTargetProperty);
+
+        public static void SetActionTarget(DependencyObject obj, object value) => obj.SetValue(ActionTargetProperty, value);
+
         public static object GetModel(DependencyObject obj) => obj.GetValue(ModelProperty);
 
         public static void SetModel(DependencyObject obj, object value) => obj.SetValue(ModelProperty, value);
@@ -29,6 +40,7 @@ namespace Stylet.Xaml
             }
             var view = CreateViewForModel(e.NewValue);
             view.DataContext = e.NewValue;
+            SetActionTarget(view, e.NewValue);
             host.Content = view;
             if (e.NewValue is IViewAware aware) aware.AttachView(view);
             if (e.NewValue is Screen screen) screen.Activate();
@@ -77,10 +89,14 @@ namespace Stylet.Xaml
 
         private static void Call(FrameworkElement element, string method, object parameter)
         {
-            var model = element?.DataContext;
+            var model = element == null ? null : View.GetActionTarget(element) ?? element.DataContext;
             var info = model?.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length <= 1)
                 ?? throw new InvalidOperationException($"No method {method} on {model?.GetType().Name}");
-            info.Invoke(model, info.GetParameters().Length == 0 ? null : new[] { parameter });
+            var declared = info.GetParameters();
+            // A parameter of another type that has a default value gets its default.
+            if (declared.Length == 1 && declared[0].HasDefaultValue && !declared[0].ParameterType.IsInstanceOfType(parameter))
+                parameter = declared[0].DefaultValue;
+            info.Invoke(model, declared.Length == 0 ? null : new[] { parameter });
         }
 
         private sealed class EventAction

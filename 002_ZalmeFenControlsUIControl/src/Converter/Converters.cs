@@ -8,8 +8,8 @@ using ZalmeFen.Controls.UIControl.Lighter;
 namespace ZalmeFen.Controls.UIControl.Converter
 {
     /// <summary>
-    /// Page figures: with parameter 0 a zero-based page number is shown from 1; with parameter n a
-    /// count of items is shown as the number of pages of n items.
+    /// Page figures: with parameter 0 the number is shown as it is; with parameter n a count of
+    /// items is shown as the number of pages of n items.
     /// </summary>
     public class IntMidConverter : IValueConverter
     {
@@ -17,7 +17,7 @@ namespace ZalmeFen.Controls.UIControl.Converter
         {
             int number = System.Convert.ToInt32(value);
             int perPage = int.Parse(parameter?.ToString().Trim() ?? "0", CultureInfo.InvariantCulture);
-            return (perPage == 0 ? number + 1 : (number + perPage - 1) / perPage).ToString(culture);
+            return (perPage == 0 ? number : (number + perPage - 1) / perPage).ToString(culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -3,6 +3,7 @@ using System.Data.SQLite;
 using System.Linq;
 using ZalmeFen.AlarmManager;
 using Xunit;
+using ZalmeFen.Tests;
 
 namespace ZalmeFen.Tests.Alarm
 {
@@ -18,7 +19,7 @@ namespace ZalmeFen.Tests.Alarm
         [Fact]
         public void HistoryIsPagedCountedAndCountedPerAlarm()
         {
-            var manager = AlarmHost.Manager;
+            var manager = TestHost.Manager;
             manager.ClearAlarmRecord(" where TriggerTime < '2021-01-01'");
             Record(10001, "2020-01-02 08:00:00");
             Record(20001, "2020-01-03 08:00:00");

@@ -5,19 +5,20 @@ using System.Threading.Tasks;
 using Stylet;
 using ZalmeFen.AlarmManager;
 using Xunit;
+using ZalmeFen.Tests;
 
 namespace ZalmeFen.Tests.Alarm
 {
     public class AlarmServiceTests
     {
-        private static IAlarmManager Manager => AlarmHost.Manager;
+        private static IAlarmManager Manager => TestHost.Manager;
 
         private static bool IsActive(long code) => Manager.UnresolvedAlarms.Contains(code);
 
         [Fact]
         public void TheModuleRegistersOneServiceAndItsInitTaskOpensIt()
         {
-            Assert.Equal(new[] { ("Alarm module", true) }, AlarmHost.InitResults);
+            Assert.Equal(new[] { ("Alarm module", true) }, TestHost.InitResults);
             Assert.Same(Manager, IoC.Get<IAlarmManager>());
             Assert.IsType<AlarmService>(Manager);
             // Codes of both [AlarmID] attributes of the host's procedure are bound.
@@ -25,7 +26,7 @@ namespace ZalmeFen.Tests.Alarm
             Assert.Equal(RunResult.AlreadyRun, Manager.RunAlarm(7));
             Assert.Equal(RunResult.NotBind, Manager.RunAlarm(8));
             DoorProcedure.Release.TrySetResult(true);
-            Assert.True(AlarmHost.WaitFor(() => !IsActive(7)));
+            Assert.True(TestHost.WaitFor(() => !IsActive(7)));
             Assert.Equal("Emergency stop pressed", Manager.AlarmInfos[10001].AlarmMessage);
         }
 
@@ -33,19 +34,19 @@ namespace ZalmeFen.Tests.Alarm
         public void ARaisedAlarmIsRecordedLookedUpAndNotified()
         {
             DateTime before = DateTime.Now.AddSeconds(-1);
-            lock (AlarmHost.Notifications) AlarmHost.Notifications.Clear();
+            lock (TestHost.Notifications) TestHost.Notifications.Clear();
 
             Manager.HandleAlarmAsync(20001).Wait();
-            Assert.True(AlarmHost.WaitFor(() => IsActive(20001)));
+            Assert.True(TestHost.WaitFor(() => IsActive(20001)));
 
             var current = Manager.GetAllAlarmInfo().Single(a => a.AlarmID == 20001);
             Assert.Equal(("Air pressure low", "Warning"), (current.AlarmMessage, current.AlarmLevel));
             Assert.True(Manager.GetQueryStatisticsCount(20001, before.ToString("yyyy-MM-dd HH:mm:ss")) >= 1);
-            lock (AlarmHost.Notifications) Assert.Contains(AlarmHost.Notifications, e => e.AlarmID == 20001 && !e.IsSolved);
+            lock (TestHost.Notifications) Assert.Contains(TestHost.Notifications, e => e.AlarmID == 20001 && !e.IsSolved);
 
             Manager.HandleAlarmSolved(20001);
-            Assert.True(AlarmHost.WaitFor(() => !IsActive(20001)));
-            lock (AlarmHost.Notifications) Assert.Contains(AlarmHost.Notifications, e => e.AlarmID == 20001 && e.IsSolved);
+            Assert.True(TestHost.WaitFor(() => !IsActive(20001)));
+            lock (TestHost.Notifications) Assert.Contains(TestHost.Notifications, e => e.AlarmID == 20001 && e.IsSolved);
         }
 
         [Fact]
@@ -53,14 +54,14 @@ namespace ZalmeFen.Tests.Alarm
         {
             Manager.HandleAlarmAsync(30001);
             Manager.HandleAlarmAsync(30001);
-            Assert.True(AlarmHost.WaitFor(() => IsActive(30001)));
+            Assert.True(TestHost.WaitFor(() => IsActive(30001)));
             Manager.HandleAlarmAsync(30001);
             System.Threading.Thread.Sleep(700);
 
             Assert.Equal(1, Manager.UnresolvedAlarms.Count(c => c == 30001));
             Assert.Equal(RunResult.AlreadyRun, Manager.RunAlarm(30001));
             Assert.Equal(RunResult.Sucess, Manager.ReleaseAlarm(30001));
-            Assert.True(AlarmHost.WaitFor(() => !IsActive(30001)));
+            Assert.True(TestHost.WaitFor(() => !IsActive(30001)));
             Assert.Equal(RunResult.Fail, Manager.ReleaseAlarm(30001));
         }
 
@@ -70,8 +71,8 @@ namespace ZalmeFen.Tests.Alarm
             DoorProcedure.Release = new TaskCompletionSource<bool>();
             var raised = Task.Run(() => Manager.HandleAlarm(1));
 
-            Assert.True(AlarmHost.WaitFor(() => IsActive(1)));
-            Assert.True(AlarmHost.WaitFor(() => DoorProcedure.LastAlarm?.AlarmID == 1));
+            Assert.True(TestHost.WaitFor(() => IsActive(1)));
+            Assert.True(TestHost.WaitFor(() => DoorProcedure.LastAlarm?.AlarmID == 1));
             Assert.Equal("Custom alarm", DoorProcedure.LastAlarm.AlarmMessage);
             Assert.False(raised.Wait(1500));
             Assert.True(IsActive(1));
@@ -86,11 +87,11 @@ namespace ZalmeFen.Tests.Alarm
         {
             Manager.HandleAlarmAsync(10001);
             Manager.HandleAlarmAsync(30001);
-            Assert.True(AlarmHost.WaitFor(() => IsActive(10001) && IsActive(30001)));
+            Assert.True(TestHost.WaitFor(() => IsActive(10001) && IsActive(30001)));
 
             Manager.ClearAllAlarm();
 
-            Assert.True(AlarmHost.WaitFor(() => !IsActive(10001) && !IsActive(30001)));
+            Assert.True(TestHost.WaitFor(() => !IsActive(10001) && !IsActive(30001)));
         }
 
         [Fact]
@@ -98,7 +99,7 @@ namespace ZalmeFen.Tests.Alarm
         {
             Manager.HandleAlarmAsync(10002);
             Manager.HandleAlarmAsync(19999);
-            Assert.True(AlarmHost.WaitFor(() => IsActive(10002) && IsActive(19999)));
+            Assert.True(TestHost.WaitFor(() => IsActive(10002) && IsActive(19999)));
             System.Threading.Thread.Sleep(700);
             Assert.True(IsActive(19999));
 
@@ -109,7 +110,7 @@ namespace ZalmeFen.Tests.Alarm
 
             Manager.HandleAlarmSolved(10002);
             Manager.HandleAlarmSolved(19999);
-            Assert.True(AlarmHost.WaitFor(() => !IsActive(10002) && !IsActive(19999)));
+            Assert.True(TestHost.WaitFor(() => !IsActive(10002) && !IsActive(19999)));
         }
     }
 }

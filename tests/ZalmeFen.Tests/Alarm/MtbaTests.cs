@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using ZalmeFen.AlarmManager.DataBase;
 using Xunit;
+using ZalmeFen.Tests;
 
 namespace ZalmeFen.Tests.Alarm
 {
@@ -13,7 +14,7 @@ namespace ZalmeFen.Tests.Alarm
         public void MtbaIsRunTimePerAlarmOverThePeriodsOfTheRecipe()
         {
             var db = DataBaseManager.Instance;
-            AlarmHost.Manager.ClearMTBAAlarm(" where StartTime >= '2020-03-01' and EndTime <= '2020-03-02'");
+            TestHost.Manager.ClearMTBAAlarm(" where StartTime >= '2020-03-01' and EndTime <= '2020-03-02'");
             db.SQOperation.InsertMTBAProcessItem(new MTBAProcessItemBase { RecipeId = "WaferA", StartTime = Day.AddHours(8), EndTime = Day.AddHours(14) });
             db.SQOperation.InsertMTBAProcessItem(new MTBAProcessItemBase { RecipeId = "WaferA", StartTime = Day.AddHours(15), EndTime = Day.AddHours(19.5) });
             foreach (var (code, hour) in new[] { (10001, 9), (10001, 10), (20001, 16), (10002, 18) })
@@ -29,7 +30,7 @@ namespace ZalmeFen.Tests.Alarm
             Assert.Equal(new[] { 1, 2 }, alarms.Select(a => a.Num));
             Assert.All(alarms, a => Assert.Equal("Emergency stop pressed", a.AlarmMessage));
 
-            AlarmHost.Manager.ClearMTBAAlarm(" where StartTime >= '2020-03-01' and EndTime <= '2020-03-02'");
+            TestHost.Manager.ClearMTBAAlarm(" where StartTime >= '2020-03-01' and EndTime <= '2020-03-02'");
             Assert.Equal(0, db.CountRecipeMTBAData(1, "WaferA", Day, Day.AddDays(1), "MTBA").AlarmCount);
         }
     }

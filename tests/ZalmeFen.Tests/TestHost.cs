@@ -7,25 +7,36 @@ using ZallavoFramework.Core.Base;
 using ZallavoFramework.Core.Events;
 using ZallavoFramework.Core.Interfaces;
 using ZalmeFen.AlarmManager;
+using ZalmeFen.Device;
+using ZalmeFen.Device.Drivers;
+using ZalmeFen.ManagerService;
 
-namespace ZalmeFen.Tests.Alarm
+namespace ZalmeFen.Tests
 {
     /// <summary>
-    /// The test run plays the host once: the alarm module is loaded into the container and its init
-    /// task run, and every test reaches the one alarm service through IoC.
+    /// The test run plays the host once: the configured demo devices are opened, the alarm module is
+    /// loaded into the container with the host's services (device list, parameter manager, user
+    /// manager, router) and its init task run; every test reaches them through IoC.
     /// </summary>
-    public static class AlarmHost
+    public static class TestHost
     {
         public static readonly List<(string Title, bool Result)> InitResults;
 
         public static readonly List<AlarmEvent> Notifications = new List<AlarmEvent>();
 
-        static AlarmHost()
+        static TestHost()
         {
+            foreach (var po in ModelTypeNames.PO2BOpen) po.CreateDevice();
             var module = new AlarmModule();
-            MwBootstrapper.BuildContainer(new MwModule[] { module }, new[] { typeof(AlarmHost).Assembly, typeof(AlarmModule).Assembly });
+            MwBootstrapper.BuildContainer(new MwModule[] { module }, new[] { typeof(TestHost).Assembly, typeof(AlarmModule).Assembly, typeof(ParameterManager).Assembly }, builder =>
+            {
+                builder.Bind<IDeviceManager>().ToInstance(DeviceManagement.GetInstance());
+                builder.Bind<IParameterManager>().To<ParameterManager>().InSingletonScope();
+                builder.Bind<IUserManager>().To<UserManager>().InSingletonScope();
+                builder.Bind<ZallavoFramework.Core.Common.IRouter>().To<ZallavoFramework.Core.Common.Router>().InSingletonScope();
+            });
             var projectManager = new ProjectManager();
-            module.PrepareForInit(projectManager, new[] { typeof(AlarmHost).Assembly });
+            module.PrepareForInit(projectManager, new[] { typeof(TestHost).Assembly });
             InitResults = projectManager.RunInitTasks();
             Manager.AddNotificationAction(e => { lock (Notifications) Notifications.Add(e); });
         }
@@ -39,6 +50,10 @@ namespace ZalmeFen.Tests.Alarm
         }
     }
 
+}
+
+namespace ZalmeFen.Tests.Alarm
+{
     /// <summary>
     /// A procedure of the host for custom codes 1, 6 and 7, declared with two attributes: it ends
     /// when the test lets it.
