@@ -43,6 +43,10 @@ namespace ZalmeFen.Tests
 
         public static IAlarmManager Manager => IoC.Get<IAlarmManager>();
 
+        public static T Get<T>() => IoC.Get<T>();
+
+        public static IDeviceList Devices => (IDeviceList)Get<IDeviceManager>();
+
         public static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
         {
             for (int i = 0; i < milliseconds / 50 && !condition(); i++) Thread.Sleep(50);

@@ -114,9 +114,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                 var axisParam = axisParameter.MoveParameterList.FirstOrDefault(p => p.AxisNum == viewParam.AxisNum && p.CardNum == viewParam.CardNum);
                 if (axisParam is null)
                 {
-                    // A new entry gets no AxisNum or CardNum here, so the hardware lookup below
-                    // matches on its default numbers.
-                    axisParam = new MotionMoveParameterItem();
+                    axisParam = new MotionMoveParameterItem() { AxisNum = viewParam.AxisNum, CardNum = viewParam.CardNum };
                     axisParameter.MoveParameterList.Add(axisParam);
                 }
                 axisParam.MinVelocity = viewParam.MinVelocity;

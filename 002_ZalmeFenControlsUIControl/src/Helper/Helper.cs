@@ -43,7 +43,7 @@ namespace ZalmeFen.Controls.UIControl.Helper
         /// </summary>
         public TxtHelper(string fullPath)
         {
-            _fullPath = fullPath.Replace('/', '\\');
+            _fullPath = fullPath.Replace('/', Path.DirectorySeparatorChar);
             //获取文件名
             var fileInfo = new FileInfo(_fullPath);
             _fileName = fileInfo.Name;
@@ -574,8 +574,9 @@ namespace ZalmeFen.Controls.UIControl.Helper
             }
         }
 
-        private static void AddDirectoryToZip(string directoryPath, ZipOutputStream outStream, CancellationToken token)
+        private static void AddDirectoryToZip(string directoryPath, ZipOutputStream outStream, CancellationToken token, string rootPath = null)
         {
+            rootPath = rootPath ?? Directory.GetParent(directoryPath).FullName;
             // foreach file in the directory add it to the output stream
             foreach (string file in Directory.GetFiles(directoryPath))
             {
@@ -591,9 +592,9 @@ namespace ZalmeFen.Controls.UIControl.Helper
                     continue;
                 }
 
-                // Removes the parent of the folder currently being walked: C:\r\Recipe\a.txt gives
-                // \Recipe\a.txt, and C:\r\Recipe\Sub\b.txt gives \Sub\b.txt.
-                string entryName = Path.GetFullPath(file).Replace(Directory.GetParent(directoryPath).FullName, "");
+                // Removes the parent of the top folder: C:\r\Recipe\a.txt gives \Recipe\a.txt, and
+                // C:\r\Recipe\Sub\b.txt gives \Recipe\Sub\b.txt.
+                string entryName = Path.GetFullPath(file).Replace(rootPath, "");
                 ZipEntry entry = new ZipEntry(entryName);
                 outStream.PutNextEntry(entry);
 
@@ -623,7 +624,7 @@ namespace ZalmeFen.Controls.UIControl.Helper
                 {
                     break;
                 }
-                AddDirectoryToZip(directory, outStream, token);
+                AddDirectoryToZip(directory, outStream, token, rootPath);
             }
         }
     }

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+using ZalmeFen.Controls.UIControl;
+using ZalmeFen.Controls.UIControl.ViewModel;
+using ZalmeFen.Device;
+using ZalmeFen.Device.Drivers;
+using ZalmeFen.ManagerService;
+
+namespace ZalmeFen.Tests.Controls
+{
+    /// <summary>
+    /// The light, IO, slit and watched-value screens over the demo devices.
+    /// </summary>
+    public class DeviceScreenTests
+    {
+        [Fact]
+        public void TheLightPageListsTheConfiguredChannelsAndSwitchesTheSelectedOne()
+        {
+            var vm = new LighterViewModel(TestHost.Get<IDeviceManager>());
+            var controller = Assert.Single(vm.CurrentPageControllers);
+            Assert.Equal(("DemoLight", true), (controller.ControllerName, controller.IsTurnOn));
+            Assert.Equal(new[] { "Ring", "Coax" }, controller.Channels.Select(c => c.Name));
+            Assert.False(vm.CanNextPage);
+
+            controller.CurrentChannel = controller.Channels[1];
+            vm.TurnOn(controller);
+            Assert.Equal(new[] { false, true }, controller.Channels.Select(c => c.IsOpen));
+            controller.IntensityInput = 80;
+            vm.SetIntensity(controller);
+            Assert.Equal(80, controller.Channels[1].Intensity);
+            vm.TurnOff(controller);
+            Assert.False(controller.Channels[1].IsOpen);
+        }
+
+        [Fact]
+        public void IOMaintenanceOffersOnlyGroupsThatCanBeSet()
+        {
+            var vm = new IOMaintainViewModel(TestHost.Get<IDeviceManager>());
+
+            Assert.Equal(new[] { "Output" }, vm.IoTabItems);
+            Assert.Equal(16, vm.IOProp.Count());
+        }
+
+        [Fact]
+        public void TheSlitPageShowsTheAngleOnlyWhenTheSlitAcceptsIt()
+        {
+            var po = new SlitPO { SlitType = EnumSlitType.DEMO };
+            Assert.True(po.CreateDevice());
+            var vm = new SlitControllerViewModel { Slit = (ISlit)po.Device };
+            Assert.True(vm.IsOpen);
+
+            vm.Deg = 15;
+            vm.SetDeg();
+            Assert.Equal(15, vm.CurDeg);
+            vm.UpdateDeg();
+            Assert.Equal(0, vm.CurDeg);
+        }
+
+        public class WatchedRecipe
+        {
+            [WatchValue("power")]
+            public int Power { get; set; }
+
+            [WatchValue("steps")]
+            public List<int> Steps { get; set; } = new List<int>();
+
+            public int Unwatched { get; set; }
+        }
+
+        [Fact]
+        public void WatchedValuesAreLoggedOnlyWhenTheyChange()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "LogValue/watch.txt");
+            var saved = new List<string>();
+            LogWatchValueManager.LogWatchSaveAction = (mark, lines) => saved.AddRange(lines);
+
+            LogWatchValueManager.Save(new WatchedRecipe { Power = 1, Steps = { 1, 2 } }, "A", path);
+            LogWatchValueManager.Save(new WatchedRecipe { Power = 2, Steps = { 1, 2 }, Unwatched = 9 }, "A", path);
+
+            Assert.Equal(3, saved.Count);
+            Assert.EndsWith("WatchedRecipe_Power(power):1=>2\n", saved[2]);
+            Assert.Contains("WatchedRecipe_Steps(steps):=>1,2", File.ReadAllText(path));
+        }
+    }
+}
