@@ -1,0 +1,40 @@
+using System;
+using System.Windows;
+using ZallavoFramework.Core.Base;
+using ZallavoFramework.Core.Common;
+using ZallavoFramework.Core.Interfaces;
+using ZalmeFen.AlarmManager;
+using ZalmeFen.Device;
+using ZalmeFen.Device.Drivers;
+using ZalmeFen.ManagerService;
+
+namespace ZalmeFen.Example.Wpf
+{
+    /// <summary>
+    /// Plays the host: opens the demo devices of the shipped configuration, builds the container with
+    /// the alarm module and the host's services, runs the module's init task, then shows the window.
+    /// </summary>
+    public partial class App : Application
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            Environment.CurrentDirectory = AppContext.BaseDirectory;
+            foreach (var po in ModelTypeNames.PO2BOpen) po.CreateDevice();
+
+            var module = new AlarmModule();
+            MwBootstrapper.BuildContainer(new MwModule[] { module }, new[] { typeof(App).Assembly, typeof(AlarmModule).Assembly, typeof(ParameterManager).Assembly }, builder =>
+            {
+                builder.Bind<IDeviceManager>().ToInstance(DeviceManagement.GetInstance());
+                builder.Bind<IParameterManager>().To<ParameterManager>().InSingletonScope();
+                builder.Bind<IUserManager>().To<UserManager>().InSingletonScope();
+                builder.Bind<IRouter>().To<Router>().InSingletonScope();
+            });
+            var projectManager = new ProjectManager();
+            module.PrepareForInit(projectManager, new[] { typeof(App).Assembly });
+            projectManager.RunInitTasks();
+
+            new MainWindow().Show();
+        }
+    }
+}
