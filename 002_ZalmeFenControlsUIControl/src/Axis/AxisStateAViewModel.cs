@@ -115,9 +115,9 @@ namespace ZalmeFen.Controls.UIControl.Axis
                     // Inserted after the name and position columns, so slots 2 to 5 hold velocity,
                     // acceleration, jerk and deceleration.
                     dataGrid.Columns.Insert(2, new DataGridTextColumn { Header = "速度", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Axis.Param.Velocity") { StringFormat = "{0:F4}" } });
-                    dataGrid.Columns.Insert(3, new DataGridTextColumn { Header = "加速度", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Axis.Param.Acc") { StringFormat = "{0:F4}" } });
+                    dataGrid.Columns.Insert(3, new DataGridTextColumn { Header = "加速度", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Axis.Param.Accelerate") { StringFormat = "{0:F4}" } });
                     dataGrid.Columns.Insert(4, new DataGridTextColumn { Header = "加加速度", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Axis.Param.Jerk") { StringFormat = "{0:F4}" } });
-                    dataGrid.Columns.Insert(5, new DataGridTextColumn { Header = "减速度", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Axis.Param.Dec") { StringFormat = "{0:F4}" } });
+                    dataGrid.Columns.Insert(5, new DataGridTextColumn { Header = "减速度", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Axis.Param.Decelerate") { StringFormat = "{0:F4}" } });
                 }
                 else if (dataGrid.Columns.Count == 10 && !isShowAllColumns)
                 {
