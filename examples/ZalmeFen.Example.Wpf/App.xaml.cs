@@ -20,6 +20,7 @@ namespace ZalmeFen.Example.Wpf
         {
             base.OnStartup(e);
             Environment.CurrentDirectory = AppContext.BaseDirectory;
+            Stylet.Execute.Dispatcher = action => Dispatcher.Invoke(action);
             foreach (var po in ModelTypeNames.PO2BOpen) po.CreateDevice();
 
             var module = new AlarmModule();

@@ -1,5 +1,5 @@
 // Stand-in for Stylet's event aggregator: publishes a message to every subscriber that handles
-// its type, optionally on a channel.
+// its type.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,57 +17,45 @@ namespace Stylet
 
     public interface IEventAggregator
     {
-        void Subscribe(IHandle handler, params string[] channels);
+        void Subscribe(IHandle handler);
 
-        void Unsubscribe(IHandle handler, params string[] channels);
+        void Unsubscribe(IHandle handler);
 
-        void PublishWithDispatcher(object message, Action<Action> dispatcher, params string[] channels);
+        void PublishWithDispatcher(object message, Action<Action> dispatcher);
     }
 
     public class EventAggregator : IEventAggregator
     {
-        public const string DefaultChannel = "DefaultChannel";
+        private readonly List<WeakReference<IHandle>> handlers = new List<WeakReference<IHandle>>();
 
-        private readonly object gate = new object();
-        private readonly List<(WeakReference<IHandle> Handler, HashSet<string> Channels)> handlers = new List<(WeakReference<IHandle>, HashSet<string>)>();
-
-        public void Subscribe(IHandle handler, params string[] channels)
+        public void Subscribe(IHandle handler)
         {
-            lock (gate)
+            lock (handlers)
             {
-                var entry = handlers.FirstOrDefault(h => h.Handler.TryGetTarget(out var target) && ReferenceEquals(target, handler));
-                var wanted = channels.Length == 0 ? new[] { DefaultChannel } : channels;
-                if (entry.Handler != null) entry.Channels.UnionWith(wanted);
-                else handlers.Add((new WeakReference<IHandle>(handler), new HashSet<string>(wanted)));
+                if (!handlers.Any(h => h.TryGetTarget(out var target) && ReferenceEquals(target, handler)))
+                    handlers.Add(new WeakReference<IHandle>(handler));
             }
         }
 
-        public void Unsubscribe(IHandle handler, params string[] channels)
+        public void Unsubscribe(IHandle handler)
         {
-            lock (gate)
+            lock (handlers)
             {
-                foreach (var entry in handlers.Where(h => h.Handler.TryGetTarget(out var target) && ReferenceEquals(target, handler)).ToList())
-                {
-                    if (channels.Length == 0) handlers.Remove(entry);
-                    else entry.Channels.ExceptWith(channels);
-                }
+                handlers.RemoveAll(h => !h.TryGetTarget(out var target) || ReferenceEquals(target, handler));
             }
         }
 
         /// <summary>
-        /// Calls Handle on every live subscriber to one of the channels that implements
-        /// IHandle&lt;T&gt; for a T the message is.
+        /// Calls Handle on every live subscriber that implements IHandle&lt;T&gt; for a T the
+        /// message is.
         /// </summary>
-        public void PublishWithDispatcher(object message, Action<Action> dispatcher, params string[] channels)
+        public void PublishWithDispatcher(object message, Action<Action> dispatcher)
         {
-            var wanted = channels.Length == 0 ? new[] { DefaultChannel } : channels;
             List<IHandle> targets;
-            lock (gate)
+            lock (handlers)
             {
-                handlers.RemoveAll(h => !h.Handler.TryGetTarget(out _));
-                targets = handlers.Where(h => h.Channels.Overlaps(wanted))
-                    .Select(h => h.Handler.TryGetTarget(out var target) ? target : null)
-                    .Where(t => t != null).ToList();
+                handlers.RemoveAll(h => !h.TryGetTarget(out _));
+                targets = handlers.Select(h => h.TryGetTarget(out var target) ? target : null).Where(t => t != null).ToList();
             }
             var messageType = message.GetType();
             foreach (var target in targets)
@@ -84,14 +72,14 @@ namespace Stylet
 
     public static class EventAggregatorExtensions
     {
-        public static void Publish(this IEventAggregator eventAggregator, object message, params string[] channels)
+        public static void Publish(this IEventAggregator eventAggregator, object message)
         {
-            eventAggregator.PublishWithDispatcher(message, a => a(), channels);
+            eventAggregator.PublishWithDispatcher(message, a => a());
         }
 
-        public static void PublishOnUIThread(this IEventAggregator eventAggregator, object message, params string[] channels)
+        public static void PublishOnUIThread(this IEventAggregator eventAggregator, object message)
         {
-            eventAggregator.PublishWithDispatcher(message, Execute.OnUIThread, channels);
+            eventAggregator.PublishWithDispatcher(message, Execute.OnUIThread);
         }
     }
 

@@ -16,7 +16,7 @@ namespace Stylet
     {
         public object View { get; private set; }
 
-        public bool IsActive { get; private set; }
+        private bool isActive;
 
         /// <summary>
         /// Keeps the view and calls OnViewLoaded once it has loaded.
@@ -38,8 +38,8 @@ namespace Stylet
         /// </summary>
         public void Activate()
         {
-            if (IsActive) return;
-            IsActive = true;
+            if (isActive) return;
+            isActive = true;
             OnActivate();
         }
 

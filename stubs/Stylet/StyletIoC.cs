@@ -1,7 +1,6 @@
 // Stand-in for StyletIoC: a container that binds services to implementations (per request or as
 // one shared instance), resolves constructor parameters and fills [Inject] fields and properties.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -19,12 +18,6 @@ namespace StyletIoC
         object Get(Type type, string key = null);
 
         T Get<T>(string key = null);
-
-        IEnumerable<object> GetAll(Type type);
-
-        IEnumerable<T> GetAll<T>();
-
-        void BuildUp(object item);
     }
 
     public interface IInScopeBinding
@@ -145,8 +138,6 @@ namespace StyletIoC
 
         public T Get<T>(string key = null) => (T)Get(typeof(T), key);
 
-        public IEnumerable<T> GetAll<T>() => GetAll(typeof(T)).Cast<T>();
-
         /// <summary>
         /// The last binding of the type wins; an unbound class is built on each request.
         /// </summary>
@@ -154,20 +145,8 @@ namespace StyletIoC
         {
             var registration = registrations.LastOrDefault(r => r.Service == type);
             if (registration != null) return Resolve(registration);
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEnumerable<>))
-            {
-                var all = GetAll(type.GetGenericArguments()[0]).ToList();
-                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0]));
-                all.ForEach(i => list.Add(i));
-                return list;
-            }
             if (type.IsClass && !type.IsAbstract) return Create(type);
             throw new InvalidOperationException($"No binding for {type.FullName}");
-        }
-
-        public IEnumerable<object> GetAll(Type type)
-        {
-            return registrations.Where(r => r.Service == type).Select(Resolve).ToList();
         }
 
         private object Resolve(StyletIoCBuilder.Registration registration)
@@ -183,7 +162,6 @@ namespace StyletIoC
         private bool CanResolve(Type type)
         {
             return registrations.Any(r => r.Service == type)
-                || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEnumerable<>))
                 || (type.IsClass && !type.IsAbstract && type != typeof(string));
         }
 
@@ -203,7 +181,7 @@ namespace StyletIoC
             return instance;
         }
 
-        public void BuildUp(object item)
+        private void BuildUp(object item)
         {
             const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             for (var type = item.GetType(); type != null; type = type.BaseType)

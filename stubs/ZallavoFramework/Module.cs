@@ -42,7 +42,6 @@ namespace ZallavoFramework.Core.Base
             configure?.Invoke(builder);
             var container = builder.BuildContainer();
             IoC.GetInstance = (service, key) => container.Get(service, key);
-            IoC.GetAllInstances = service => container.GetAll(service);
             return container;
         }
     }
