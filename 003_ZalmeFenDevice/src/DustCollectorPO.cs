@@ -4,13 +4,17 @@ using System;
 namespace ZalmeFen.Device
 {
     /// <summary>
-    /// Settings record for a dust collector; there is no Type override here, unlike the other
-    /// records.
+    /// Settings record for a dust collector.
     /// </summary>
     [Serializable]
     [NamePO("DustCollector")]
     public class DustCollectorPO : PersistenceObject
     {
+        public override Enum Type
+        {
+            get { return DustCollectorType; }
+        }
+
         public string Ip { get; set; }
         public int Port { get; set; }
         public DustCollectorType DustCollectorType { get; set; }

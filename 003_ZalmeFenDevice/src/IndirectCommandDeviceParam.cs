@@ -63,9 +63,9 @@ namespace ZalmeFen.Device
 
         public bool RemoveDifference(int timeout = -1, CancellationToken token = default)
         {
-            // The command is sent only while the last poll showed it as executing, and success
+            // The command is sent only while the last poll showed the device idle, and success
             // also requires that state to change afterwards.
-            if (isExecuteing && handle.Execute(timeout, token) && ReadIfChanged(timeout, token))
+            if (!isExecuteing && handle.Execute(timeout, token) && ReadIfChanged(timeout, token))
             {
                 tcs?.TrySetResult(true);
                 return true;

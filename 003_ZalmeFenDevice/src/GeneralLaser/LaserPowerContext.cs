@@ -229,24 +229,28 @@ namespace ZalmeFen.Device.GeneralLaser
         public int Power2 = 0;
 
 
-        public override int ReadPriority => throw new NotImplementedException();
+        /// <summary>
+        /// The two powers are plain values with no param of their own: the unit is not polled
+        /// (priority 0), reads no change and has nothing pending to write.
+        /// </summary>
+        public override int ReadPriority => 0;
 
         public override event Action<ICircleCallback> RaiseSet;
         public override event Action OnUpdate;
 
         public override bool ReadIfChanged(int timeout = -1, CancellationToken token = default)
         {
-            throw new NotImplementedException();
+            return false;
         }
 
         public override bool RemoveDifference(int timeout = -1, CancellationToken token = default)
         {
-            throw new NotImplementedException();
+            return true;
         }
 
         public override Task<bool> IsSetted()
         {
-            throw new NotImplementedException();
+            return Task.FromResult(true);
         }
     }
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ZalmeFen.Device;
 using ZalmeFen.Device.Drivers;
@@ -35,6 +37,17 @@ namespace ZalmeFen.Tests.Device
                 Assert.Same(factory, management.GetDeviceFactory(factory.DeviceType));
             }
             Assert.Null(management.GetDeviceFactory(@"\Camera\NoSuchDriver"));
+        }
+
+        [Fact]
+        public void PluginFoldersAreMatchedAgainstADustCollectorRecord()
+        {
+            Directory.CreateDirectory(Path.Combine("DeviceMoudles", "Light", "OPT"));
+            var management = DeviceManagement.GetInstance();
+
+            management.Initialize(new List<PersistenceObject> { new DustCollectorPO(), new LightPO() });
+
+            Assert.NotNull(management.GetDeviceFactory(@"\Camera\DEMO"));
         }
     }
 }

@@ -83,6 +83,44 @@ namespace ZalmeFen.Tests.Device
             Assert.Equal(80, setPoint.Value);
         }
 
+        /// <summary>
+        /// A driver's command handle: the device runs once the command is sent.
+        /// </summary>
+        public sealed class StartHandle : ICommandDeviceHandle
+        {
+            public bool Running;
+            public bool Execute(int timeout = -1, CancellationToken token = default) { Running = true; return true; }
+            public bool IsExecuteing(int timeout = -1, CancellationToken token = default) => Running;
+            public void Dispose() { }
+        }
+
+        public sealed class PumpDevice : NullGeneralDevice
+        {
+            public readonly StartHandle StartCommand = new StartHandle();
+
+            [DeviceHandle]
+            public ICommandDeviceHandle Start => StartCommand;
+        }
+
+        [Fact]
+        public void ACommandReachesAnIdleDevice()
+        {
+            var pump = new PumpDevice();
+            var circle = new CircleManager { ReadSleepTime = 1, WriteSleepTime = 1 };
+            pump.SetCircle(circle);
+            circle.StartCircle();
+
+            var start = ((IDeviceParamExtend)pump)[(CommandStr)"Start"];
+            Assert.True(start.Execute());
+            var done = ((ICircleCallback)start).IsSetted();
+            Assert.True(done.Wait(2000));
+            circle.StopCircle();
+
+            Assert.True(done.Result);
+            Assert.True(pump.StartCommand.Running);
+            Assert.True(start.IsExecuteing);
+        }
+
         [Fact]
         public void AnUnknownKeyIsNotFound()
         {

@@ -49,7 +49,7 @@ namespace ZalmeFen.Tests.Device
         /// <summary>
         /// The demo laser with a current parameter and a temperature state, as a driver declares them.
         /// </summary>
-        public sealed class DiodeLaser : NullLaser
+        public class DiodeLaser : NullLaser
         {
             public readonly Registers Registers = new Registers();
             private readonly CurrentParam current;
@@ -84,6 +84,27 @@ namespace ZalmeFen.Tests.Device
             Assert.Equal(25, laser[(FloatStateStr)"Temperature"].State);
             Assert.Equal(1, updates);
             Assert.Equal(new[] { "Current", "Temperature" }, laser.Select(b => b.Name).ToArray());
+        }
+
+        public sealed class DualBandDiodeLaser : DiodeLaser
+        {
+            public override AbstractLaserPower Power { get; } = new DualBandLaserPower();
+        }
+
+        [Fact]
+        public void ADualBandPowerLeavesThePollingCycleRunning()
+        {
+            var laser = new DualBandDiodeLaser();
+            var circle = new CircleManager { ReadSleepTime = 1, WriteSleepTime = 1 };
+            laser.SetCircle(circle);
+            int updates = 0;
+            laser[(FloatStateStr)"Temperature"].OnUpdate += () => Interlocked.Increment(ref updates);
+            circle.StartCircle();
+            Thread.Sleep(200);
+            circle.StopCircle();
+
+            Assert.Equal(1, updates);
+            Assert.Contains(laser, b => b.LaserProp == laser.Power);
         }
 
         [Fact]

@@ -51,6 +51,7 @@ namespace ZalmeFen.Tests.Device
 
             ((IComValue<int>)valve).Value = 1;
             Thread.Sleep(100);
+            Assert.Equal(1, valve.Slave);
             ((IComValue<int>)valve).Value = 0;
             Thread.Sleep(100);
 
