@@ -456,7 +456,6 @@ namespace ZalmeFen.AlarmManager
                 if (item.code < 0)
                 {
                     LogManagerExtension.LogErrorWrite(LangGet.GetMessage("AlarmServiceIDCannotBeNegative"), "Alarm");
-                    return;
                 }
                 else if (item.code >= 0 && item.code < 10000) //0 - 9999	自定义代码
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using Stylet;
 using ZallavoFramework.Core.Base;
 using ZallavoFramework.Core.Common;
 using ZallavoFramework.Core.Interfaces;
@@ -34,6 +35,8 @@ namespace ZalmeFen.Example.Wpf
             var projectManager = new ProjectManager();
             module.PrepareForInit(projectManager, new[] { typeof(App).Assembly });
             projectManager.RunInitTasks();
+            // MTBA is on in this host: the alarm screens show the MTBA tab and record over HostRecipeList.
+            IoC.Get<IAlarmManager>().SelectMTBA = true;
 
             new MainWindow().Show();
         }

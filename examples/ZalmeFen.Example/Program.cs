@@ -49,7 +49,8 @@ namespace ZalmeFen.Example
             {
                 alarms.HandleAlarmAsync(code);
             }
-            for (int i = 0; i < 50 && !codes.All(alarms.UnresolvedAlarms.Contains); i++) Thread.Sleep(100);
+            // The service makes a code current first and writes its history row (its time) a moment later.
+            for (int i = 0; i < 50 && !codes.All(c => alarms.GetAllAlarmInfo().Any(a => a.AlarmID == c && a.TriggerTime != default)); i++) Thread.Sleep(100);
 
             Console.WriteLine("Current alarms:");
             foreach (var alarm in alarms.GetAllAlarmInfo())

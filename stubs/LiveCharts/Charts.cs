@@ -102,6 +102,17 @@ namespace LiveCharts.Wpf
         {
             AxisX = new ObservableCollection<Axis>();
             AxisY = new ObservableCollection<Axis>();
+            AxisX.CollectionChanged += (s, e) => ShareDataContext();
+            AxisY.CollectionChanged += (s, e) => ShareDataContext();
+            DataContextChanged += (s, e) => ShareDataContext();
+        }
+
+        /// <summary>
+        /// The axes are no children of the chart: they take its DataContext, so their bindings resolve.
+        /// </summary>
+        private void ShareDataContext()
+        {
+            foreach (var axis in AxisX.Concat(AxisY)) axis.DataContext = DataContext;
         }
 
         public SeriesCollection Series { get => (SeriesCollection)GetValue(SeriesProperty); set => SetValue(SeriesProperty, value); }

@@ -83,6 +83,15 @@ namespace ZalmeFen.Tests.Alarm
         }
 
         [Fact]
+        public void ANegativeCodeIsRefusedAndNotLeftCurrent()
+        {
+            var raised = Task.Run(() => Manager.HandleAlarm(-3));
+
+            Assert.True(raised.Wait(5000));
+            Assert.False(IsActive(-3));
+        }
+
+        [Fact]
         public void ClearAllResolvesEveryPlcAlarm()
         {
             Manager.HandleAlarmAsync(10001);
