@@ -11,7 +11,7 @@ namespace ZalmeFen.Device
     /// <summary>
     /// 虚拟轴类，目的是让虚拟轴也能仿真运动
     /// </summary>
-    public class NullAxis : IAxis, IAxisEvent, IAxisFunc, IAxisPosition
+    public class NullAxis : IAxis, IAxisEvent, IAxisFunc, IAxisPosition, IVelAxis
     {
         /// <summary>
         /// Simulated axis: moves update State.ActualPos at once and raise StateChanged, with no
@@ -228,6 +228,35 @@ namespace ZalmeFen.Device
             return Task.Factory.StartNew(() => { return MotionErrorCode.NoError; });
         }
        
+        /// <summary>
+        /// Continuous moves of a velocity axis: the target is in AbsVel, the offset in IncVel.
+        /// </summary>
+        public MotionErrorCode ContinuousAbsMove()
+        {
+            State.ActualPos = Param.AbsVel;
+            StateChanged?.Invoke("");
+            return MotionErrorCode.NoError;
+        }
+
+        public MotionErrorCode ContinuousIncMove()
+        {
+            State.ActualPos = State.ActualPos + Param.IncVel;
+            StateChanged?.Invoke("");
+            return MotionErrorCode.NoError;
+        }
+
+        public Task<MotionErrorCode> ContinuousAbsMoveAsync()
+        {
+            ContinuousAbsMove();
+            return Task.Factory.StartNew(() => { return MotionErrorCode.NoError; });
+        }
+
+        public Task<MotionErrorCode> ContinuousIncMoveAsync()
+        {
+            ContinuousIncMove();
+            return Task.Factory.StartNew(() => { return MotionErrorCode.NoError; });
+        }
+
         public MotionErrorCode CancelWait()
         {
             return MotionErrorCode.NoError;

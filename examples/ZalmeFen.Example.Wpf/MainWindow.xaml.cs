@@ -10,6 +10,7 @@ using ZalmeFen.Controls.UIControl.ViewModel;
 using ZalmeFen.Device;
 using ZalmeFen.Device.Drivers;
 using ZalmeFen.Device.GeneralLaser.Interface;
+using ZalmeFen.ManagerService;
 
 namespace ZalmeFen.Example.Wpf
 {
@@ -20,19 +21,30 @@ namespace ZalmeFen.Example.Wpf
     {
         private static IDeviceList Devices => (IDeviceList)IoC.Get<IDeviceManager>();
 
+        private static IParamList Params => (IParamList)IoC.Get<IParameterManager>();
+
+        /// <summary>
+        /// The host hands the screens what they read from outside: taught positions, the IO group
+        /// of the axis page and whether there is a velocity axis.
+        /// </summary>
         public MainWindow()
         {
+            Axes.MotionPositionParameter = AxisState.MotionPositionParameter = Params.GetParameter<MotionPositionParameter>();
+            Axes.IOGroupName = "Output";
+            Manual.IsShowVelAxis = Manual.VelModel.MotionList.Count > 0;
             InitializeComponent();
             DataContext = this;
         }
 
         public object Alarms { get; } = IoC.Get<AlarmViewModel>();
 
-        public object Axes { get; } = IoC.Get<AxisControlViewModel>();
+        public AxisControlViewModel Axes { get; } = IoC.Get<AxisControlViewModel>();
 
-        public object Manual { get; } = new ManualControlViewModel(Devices.GetDevices<DormeVik>());
+        public ManualControlViewModel Manual { get; } = new ManualControlViewModel(Devices.GetDevices<DormeVik>());
 
-        public object AxisState { get; } = IoC.Get<AxisStateViewModel>();
+        public AxisStateViewModel AxisState { get; } = IoC.Get<AxisStateViewModel>();
+
+        public object AxisSettings { get; } = IoC.Get<AxisParameterSettingViewModel>();
 
         public object IO { get; } = IoC.Get<IOMaintainViewModel>();
 

@@ -14,8 +14,8 @@ using ZalmeFen.ManagerService;
 namespace ZalmeFen.Tests.Controls
 {
     /// <summary>
-    /// The motion screens over the demo card of the shipped configuration (axes X, Y, Z), reached
-    /// through the container the way the host builds it.
+    /// The motion screens over the demo card of the shipped configuration (axes X, Y, Z and the
+    /// velocity axis V) and its shipped limits, reached through the container the way the host builds it.
     /// </summary>
     public class MotionScreenTests
     {
@@ -27,8 +27,8 @@ namespace ZalmeFen.Tests.Controls
         public void TheManualPanelJogsTheSelectedAxisAtItsPresetSpeed()
         {
             var vm = new ManualControlViewModel(Cards);
-            Assert.Equal(new[] { "X", "Y", "Z" }, vm.InitModel.MotionList.Select(m => m.itemName));
-            Assert.Equal(3, vm.MotionParams.Count);
+            Assert.Equal(new[] { "X", "Y", "Z", "V" }, vm.InitModel.MotionList.Select(m => m.itemName));
+            Assert.Equal(new[] { "X", "Y", "Z", "V" }, vm.MotionParams.Select(p => p.AxisName));
 
             var motion = vm.InitModel;
             motion.SelectedMotion = motion.MotionList[2];
@@ -43,10 +43,24 @@ namespace ZalmeFen.Tests.Controls
         }
 
         [Fact]
+        public void TheVelocityAxisMovesContinuously()
+        {
+            var velocity = new ManualControlViewModel(Cards).VelModel;
+            Assert.Equal("V", Assert.Single(velocity.MotionList).itemName);
+
+            velocity.Axis.Param.AbsVel = 40;
+            Assert.Equal(MotionErrorCode.NoError, velocity.Axis.ContinuousAbsMove());
+            velocity.Axis.Param.IncVel = -15;
+            velocity.Axis.ContinuousIncMove();
+
+            Assert.Equal(25, velocity.Axis.State.ActualPos);
+        }
+
+        [Fact]
         public void EditedLimitsAreSavedForTheirOwnAxisAndReachTheMotionPanel()
         {
-            MoveParameter.MoveParameterList.Clear();
             var setting = new AxisParameterSettingViewModel(TestHost.Get<IParameterManager>(), TestHost.Get<IDeviceManager>(), TestHost.Get<IEventAggregator>());
+            MoveParameter.MoveParameterList.Clear();
             var motion = new MotionInitViewModel(Cards);
             motion.SelectedMotion = motion.MotionList[1];
             var y = setting.AxisListModel.Single(a => a.AxisName == "Y");
@@ -67,14 +81,10 @@ namespace ZalmeFen.Tests.Controls
         [Fact]
         public void TheStatePanelBoundsStepsByTheLimitsAndMovesToATaughtPosition()
         {
-            MoveParameter.MoveParameterList = Enumerable.Range(0, 3).Select(i => new MotionMoveParameterItem { AxisNum = i, MinPosition = -10, MaxPosition = 100 }).ToList();
-            MoveParameter.Write();
-            var positions = new MotionPositionParameter();
-            positions.PositionList.Add(new MotionPositionParameterItem { AxisNum = 0, Name = "Load", Position = 30, Velocity = 10 });
-            positions.PositionList.Add(new MotionPositionParameterItem { AxisNum = 1, Name = "Other", Position = 5 });
+            var positions = ((IParamList)TestHost.Get<IParameterManager>()).GetParameter<MotionPositionParameter>();
 
             var vm = new AxisStateViewModel(TestHost.Get<IDeviceManager>()) { MotionPositionParameter = positions };
-            Assert.Equal(3, vm.AxisStateList.Count);
+            Assert.Equal(4, vm.AxisStateList.Count);
             vm.SelectedAxis = vm.AxisStateList[0];
             var axis = vm.Axis;
             Assert.Equal(100 - axis.State.ActualPos, vm.SelectedAxis.MaxStepping);

@@ -77,7 +77,7 @@ namespace ZalmeFen.Tests.Device
             current.Param = 4.5;
             Assert.True(current.IsSetted().Wait(2000));
             Assert.True(current.IsSetted().Result);
-            Thread.Sleep(100);
+            Assert.True(TestHost.WaitFor(() => updates == 1));
             circle.StopCircle();
 
             Assert.Equal(4.5, laser.Registers.Current);
@@ -100,10 +100,9 @@ namespace ZalmeFen.Tests.Device
             int updates = 0;
             laser[(FloatStateStr)"Temperature"].OnUpdate += () => Interlocked.Increment(ref updates);
             circle.StartCircle();
-            Thread.Sleep(200);
+            Assert.True(TestHost.WaitFor(() => updates == 1));
             circle.StopCircle();
 
-            Assert.Equal(1, updates);
             Assert.Contains(laser, b => b.LaserProp == laser.Power);
         }
 
