@@ -22,14 +22,15 @@ namespace ZalmeFen.Controls.UIControl
         /// </summary>
         private void IoClick_Click(object sender, RoutedEventArgs e)
         {
-            if (IO == null) return;
-            // Convert.ToSingle uses the current culture, so the decimal separator follows the
-            // operating system; text that does not parse throws.
-            IO.Param = Convert.ToSingle(ioValue.Text);
+            // The selector hands this control float and double signals alike. The conversion uses
+            // the current culture, so the decimal separator follows the operating system; text
+            // that does not parse throws.
+            if (IO is IOParam<double> doubleIO) doubleIO.Param = Convert.ToDouble(ioValue.Text);
+            else if (IO is IOParam<float> floatIO) floatIO.Param = Convert.ToSingle(ioValue.Text);
         }
         #region DependencyProperty
         public static readonly DependencyProperty IOProperty =
-            DependencyProperty.Register("IO", typeof(IOParam<float>), typeof(FloatIO), new PropertyMetadata(null, OnIOChanged));
+            DependencyProperty.Register("IO", typeof(IOParam), typeof(FloatIO), new PropertyMetadata(null, OnIOChanged));
         /// <summary>
         /// Shows the value once when IO is assigned; the box is not refreshed when the signal
         /// changes later.
@@ -37,13 +38,13 @@ namespace ZalmeFen.Controls.UIControl
         private static void OnIOChanged(DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs e)
         {
             if (d is not FloatIO ctrl) return;
-            ctrl.ioValue.Text = ctrl.IO.Param.ToString();
+            ctrl.ioValue.Text = (ctrl.IO as IOParam<double>)?.Param.ToString() ?? (ctrl.IO as IOParam<float>)?.Param.ToString();
         }
 
 
-        public IOParam<float> IO
+        public IOParam IO
         {
-            get => (IOParam<float>)GetValue(IOProperty);
+            get => (IOParam)GetValue(IOProperty);
             set => SetValue(IOProperty, value);
         }
 

@@ -24,12 +24,12 @@ namespace ZalmeFen.Controls.UIControl
         private List<Lighter.LightController> controllers;
         /// <summary>
         /// Setting this resets to the first page and takes its first four controllers without
-        /// raising change notifications; only the constructor uses it.
+        /// raising change notifications; only the constructor uses it. The page total reads it.
         /// </summary>
-        private List<Lighter.LightController> Controllers
+        public List<Lighter.LightController> Controllers
         {
             get { return controllers; }
-            set
+            private set
             { 
                 controllers = value;
                 currentPageControllers = new ObservableCollection<Lighter.LightController>(controllers.Take(ctCountPerPage));

@@ -155,12 +155,12 @@ namespace ZalmeFen.Controls.UIControl
                 StringBuilder strBuild = new StringBuilder();
                 var item1 = item.GetValue(obj);
 
-                // Arrays expose Length, other collections Count; the indexer is then read by
-                // position.
+                // Arrays expose Length and their elements through Array.GetValue, other collections
+                // Count and an indexer; the elements are read by position.
                 int count = isArrayType == true ? (int)item.PropertyType.GetProperty("Length").GetValue(item1, null) : (int)item.PropertyType.GetProperty("Count").GetValue(item1, null);
                 for (int k = 0; k < count; k++)
                 {
-                    var v = item.PropertyType.GetProperty("Item").GetValue(item1, new object[] { k })?.ToString();
+                    var v = (isArrayType ? ((Array)item1).GetValue(k) : item.PropertyType.GetProperty("Item").GetValue(item1, new object[] { k }))?.ToString();
                     if (k != count - 1)
                     {
                         strBuild.Append(v + ",");

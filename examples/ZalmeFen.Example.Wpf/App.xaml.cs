@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using Stylet;
 using ZallavoFramework.Core.Base;
@@ -23,6 +24,14 @@ namespace ZalmeFen.Example.Wpf
             Environment.CurrentDirectory = AppContext.BaseDirectory;
             Stylet.Execute.Dispatcher = action => Dispatcher.Invoke(action);
             foreach (var po in ModelTypeNames.PO2BOpen) po.CreateDevice();
+            // Demo mode opens every laser through the DEMO factory; the OPC unit's screen needs the
+            // unit itself, so its PO gets the driver DeviceManagement found among the plug-ins.
+            foreach (var po in ModelTypeNames.PO2BOpen.OfType<LaserPO>().Where(p => p.LaserType == LaserType.OPC2LaserUnit))
+            {
+                po.Device = DeviceManagement.GetInstance().GetDeviceFactory(@"\Laser\" + po.GetEnum(po.LaserType)).CreateDeviceFromDefault();
+                po.Device.ConnectId = po;
+                po.Device.Open();
+            }
 
             var module = new AlarmModule();
             MwBootstrapper.BuildContainer(new MwModule[] { module }, new[] { typeof(App).Assembly, typeof(AlarmModule).Assembly, typeof(ParameterManager).Assembly }, builder =>

@@ -52,6 +52,8 @@ namespace ZalmeFen.Example.Wpf
 
         public object Lights { get; } = IoC.Get<LighterViewModel>();
 
+        public object Opc { get; } = new OpcViewModel(IoC.Get<IDeviceManager>());
+
         public object Slit { get; } = OpenSlit();
 
         public object Logs { get; } = new LogViewModel();

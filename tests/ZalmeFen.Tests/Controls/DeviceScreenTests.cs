@@ -7,6 +7,7 @@ using ZalmeFen.Controls.UIControl;
 using ZalmeFen.Controls.UIControl.ViewModel;
 using ZalmeFen.Device;
 using ZalmeFen.Device.Drivers;
+using ZalmeFen.Device.OpcLaser;
 using ZalmeFen.ManagerService;
 
 namespace ZalmeFen.Tests.Controls
@@ -21,6 +22,7 @@ namespace ZalmeFen.Tests.Controls
         {
             var vm = new LighterViewModel(TestHost.Get<IDeviceManager>());
             var controller = Assert.Single(vm.CurrentPageControllers);
+            Assert.Same(controller, Assert.Single(vm.Controllers));
             Assert.Equal(("DemoLight", true), (controller.ControllerName, controller.IsTurnOn));
             Assert.Equal(new[] { "Ring", "Coax" }, controller.Channels.Select(c => c.Name));
             Assert.False(vm.CanNextPage);
@@ -68,6 +70,41 @@ namespace ZalmeFen.Tests.Controls
             public List<int> Steps { get; set; } = new List<int>();
 
             public int Unwatched { get; set; }
+        }
+
+        public class WatchedGains
+        {
+            [WatchValue("gains")]
+            public int[] Gains { get; set; }
+        }
+
+        [Fact]
+        public void AnArrayMemberIsLoggedWhenItChanges()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "LogValue/gains.txt");
+            var saved = new List<string>();
+            LogWatchValueManager.LogWatchSaveAction = (mark, lines) => saved.AddRange(lines);
+
+            LogWatchValueManager.Save(new WatchedGains { Gains = new[] { 1, 2 } }, "B", path);
+            LogWatchValueManager.Save(new WatchedGains { Gains = new[] { 1, 3 } }, "B", path);
+
+            Assert.EndsWith("WatchedGains_Gains(gains):1,2=>1,3\n", saved.Last());
+        }
+
+        [Fact]
+        public void AnOpcUnitsLaserIsSwitchedOnFromItsPanel()
+        {
+            var unit = (ILaser)new OpcLaserUnitFactory().CreateDeviceFromDefault();
+            unit.ConnectId = new LaserPO { CategoryName = "OpcUnit", LaserType = LaserType.OPC2LaserUnit };
+            unit.Open();
+            var vm = new OpcUnitViewModel(unit);
+
+            vm.ConnectLaserCmd.Execute(null);
+            vm.LaserOnCmd.Execute(null);
+
+            Assert.True(TestHost.WaitFor(() => vm.ParamItems[1].Flag));
+            Assert.Equal(LaserLabelName.LaserOffStr, vm.LaserOnOff);
+            unit.Close();
         }
 
         [Fact]

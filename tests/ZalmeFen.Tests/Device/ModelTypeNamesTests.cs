@@ -16,7 +16,7 @@ namespace ZalmeFen.Tests.Device
 
             var card = Assert.IsType<AxisCardPO>(pos.Single(p => p.CategoryName == "DemoCard"));
             Assert.Equal(new[] { "X", "Y", "Z", "V" }, card.ListAxisCardParaPO.Select(a => a.AxisName));
-            Assert.Equal(new[] { "DemoCamera", "DemoCard", "DemoIO", "DemoLaser", "DemoLight" }, pos.Select(p => p.CategoryName).OrderBy(n => n));
+            Assert.Equal(new[] { "DemoCamera", "DemoCard", "DemoIO", "DemoLaser", "DemoLight", "DemoOpcUnit" }, pos.Select(p => p.CategoryName).OrderBy(n => n));
             Assert.All(pos, p => Assert.Equal(p.GetType().Name + ".xml", p.ConfigPath));
         }
 
