@@ -28,9 +28,13 @@ namespace ZalmeFen.Controls.ControlCanvas.DrawingControl
         public static readonly DependencyProperty IsCenterScalingProperty = Register(nameof(IsCenterScaling), true);
         public static readonly DependencyProperty IsImagePixProperty = Register(nameof(IsImagePix), Visibility.Visible);
 
+        /// <summary>
+        /// The camera controls take these properties over (AddOwner) and hand their values down to
+        /// the panel by inheritance.
+        /// </summary>
         private static DependencyProperty Register<T>(string name, T value)
         {
-            return DependencyProperty.Register(name, typeof(T), typeof(DesignPanel), new FrameworkPropertyMetadata(value, (d, e) => ((DesignPanel)d).Redraw()));
+            return DependencyProperty.Register(name, typeof(T), typeof(DesignPanel), new FrameworkPropertyMetadata(value, FrameworkPropertyMetadataOptions.Inherits, (d, e) => ((DesignPanel)d).Redraw()));
         }
 
         /// <summary>
@@ -74,7 +78,7 @@ namespace ZalmeFen.Controls.ControlCanvas.DrawingControl
         public Visibility IsImagePix { get => (Visibility)GetValue(IsImagePixProperty); set => SetValue(IsImagePixProperty, value); }
 
         private Brush crossingLineColor = Brushes.Red, parallelVirtualLineColor = Brushes.LimeGreen, fillColor = Brushes.Transparent;
-        private bool isShowContext, isShowSolidLine = true, drawInConcurrency = true, solidShape;
+        private bool isShowContext = true, isShowSolidLine = true, drawInConcurrency = true, solidShape;
         private double shapeThickness = 1, motorX, motorY, motorZ, virtualHeight, virtualWidth;
         private Visibility verticalVisibility = Visibility.Visible, horizontalVisibility = Visibility.Visible;
 

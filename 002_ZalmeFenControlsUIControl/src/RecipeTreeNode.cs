@@ -77,10 +77,10 @@ namespace ZalmeFen.Controls.UIControl
             }
            
             /// <summary>
-            /// IsEnabled raises no PropertyChanged. It publishes ControlPropertyChange only when
-            /// set to false, so enabling a node notifies nobody.
+            /// A node starts enabled. IsEnabled raises no PropertyChanged. It publishes
+            /// ControlPropertyChange only when set to false, so enabling a node notifies nobody.
             /// </summary>
-            private bool _isEnabled;
+            private bool _isEnabled = true;
             public bool IsEnabled
             {
                 get { return _isEnabled; }

@@ -52,6 +52,14 @@ namespace ZalmeFen.Controls.UIControl
         }
 
         /// <summary>
+        /// Hands the tree's selection to the view model.
+        /// </summary>
+        private void treeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            ((RecipeService)this.DataContext).SelectItemChangeCommand.Execute(e.NewValue);
+        }
+
+        /// <summary>
         /// Runs the command with no parameter; the item under the cursor is not passed.
         /// </summary>
         private void treeView_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -1,6 +1,6 @@
 // Stand-in for the maker's vision library: the pixel scale of a camera comes from the program's
 // appSettings, key "PixelScale.<camera id>" (else "PixelScale"), value "<x>,<y>" in millimetres per
-// pixel; with neither key the scale is 1,1.
+// pixel; with neither key the camera is not calibrated and the scale is 0,0.
 using System.Configuration;
 using System.Globalization;
 
@@ -11,13 +11,13 @@ namespace SemiconductorVisionAlgorithm.SemiCalib
         public static CalibManager Instance { get; } = new CalibManager();
 
         /// <summary>
-        /// False when no scale is set for the camera and 1,1 is given.
+        /// False when no scale is set for the camera and 0,0 (not calibrated) is given.
         /// </summary>
         public bool get_pixel_scale(string id, int index, out double xSize, out double ySize)
         {
             var settings = ConfigurationManager.AppSettings;
             var value = settings["PixelScale." + id] ?? settings["PixelScale"];
-            xSize = ySize = 1;
+            xSize = ySize = 0;
             if (value == null) return false;
             var parts = value.Split(',');
             xSize = double.Parse(parts[0], CultureInfo.InvariantCulture);

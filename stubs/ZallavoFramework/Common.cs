@@ -53,7 +53,15 @@ namespace ZallavoFramework.Core.Common.Command
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Re-queried whenever WPF suggests it (after input, focus changes and the like), as WPF's
+        /// own commands are.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
 
         public bool CanExecute(object parameter) => canExecute == null || canExecute(parameter);
 

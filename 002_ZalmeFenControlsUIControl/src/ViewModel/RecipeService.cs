@@ -1065,17 +1065,13 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 {
                     var deletepath = Path.Combine(GlobalPathHelper.G_RecipeConfigurePath, selectItem.Path);
                     if (Directory.Exists(deletepath)) Directory.Delete(deletepath, true);
-                    if (_recipe != null)
-                    {
-                        _recipe.Items = RecipeList.Where(w => w.ParentPath != selectItem.Path).ToList();
-                        _recipe.Write();
-                    }
 
-                    // Removes from memory every item whose ParentPath contains the folder path,
-                    // which includes nested subfolders.
+                    // Removes every item whose ParentPath contains the folder path, which includes
+                    // nested subfolders, then writes the list.
                     var removeList = RecipeList.ToList();//一次性删除当前父文件夹下属子文件集合
                     removeList.RemoveAll(w => w.ParentPath.Contains(selectItem.Path));
                     _recipe.Items = removeList;
+                    _recipe.Write();
                     RecipeList = new ObservableCollection<RecipeItem>(_recipe.Items);
 
                     if (selectItem.ParentNode != null)
@@ -1596,6 +1592,9 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                     MessageBox.Show("执行Save接口异常" + ex.Message);
                     return;
                 }
+                // The recipe counts as created before the list is written, so a first save lists it.
+                if (SelecedRecipe != null)
+                    SelecedRecipe.IsHaveCreate = true;
                 try
                 {
                     if (_recipe != null)
@@ -1615,8 +1614,6 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                     Directory.Delete(CurRecipePath, true);
                     MessageBox.Show("写入配方文件异常" + ex.Message);
                 }
-                if (SelecedRecipe != null)
-                    SelecedRecipe.IsHaveCreate = true;
                 if (_irecipe != null)
                 {
                     _irecipe.AfterSaveRecipeXml(SelecedRecipe != null ? SelecedRecipe.PPID : null);
@@ -1804,7 +1801,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
             oldItem.PPID = nWin.Item.PPID;
             RecipeTreeNode recipeTreeNode = selectItem == null ? null : selectItem.TreeType == 0 ? selectItem : null;
             recipeTreeNode.DisplayName = newName;
-            recipeTreeNode.Path = newName;
+            recipeTreeNode.Path = recipeTreeNode.ParentNode == null ? newName : recipeTreeNode.ParentNode.Path + "\\" + newName;
             recipeTreeNode.Name = newName;
             recipeTreeNode.RaisePropertyChanged("DisplayName");
             SelectItem = recipeTreeNode;
