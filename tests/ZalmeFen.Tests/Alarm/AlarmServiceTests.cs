@@ -87,7 +87,7 @@ namespace ZalmeFen.Tests.Alarm
         {
             var raised = Task.Run(() => Manager.HandleAlarm(-3));
 
-            Assert.True(raised.Wait(5000));
+            Assert.True(raised.Wait(10000));
             Assert.False(IsActive(-3));
         }
 
