@@ -222,7 +222,7 @@ namespace ZalmeFen.AlarmManager
             set
             {
                 _labels = value;
-                OnPropertyChanged("Labels");
+                NotifyOfPropertyChange("Labels");
             }
         }
         private Func<double, string> _formatter;
@@ -232,7 +232,7 @@ namespace ZalmeFen.AlarmManager
             set
             {
                 _formatter = value;
-                OnPropertyChanged("Formatter");
+                NotifyOfPropertyChange("Formatter");
             }
         }
         public IAlarmManager AlarmService { get => alarmService; set { alarmService = value; } }
