@@ -59,8 +59,8 @@ namespace ZalmeFen.AlarmManager
                 sb.AppendLine(headerSB.ToString());
                 #endregion
                 #region 数据行  
-                // Values are written with their ToString form and are not quoted, so a value
-                // holding a comma or a line break spills over into extra columns or rows.
+                // Values are written with their ToString form; a value holding a comma, quote or
+                // line break is wrapped in quotes with inner quotes doubled.
                 for (int i = 0; i < dataList.Count; i++)
                 {
                     //循环获取当前泛型对象
@@ -74,12 +74,12 @@ namespace ZalmeFen.AlarmManager
                         var obj = propertyInfo.GetValue(model, null);
                         if (j == 0)
                         {
-                            sbValue.Append(obj);
+                            sbValue.Append(EscapeCsvValue(obj));
                         }
                         else
                         {
                             sbValue.Append(",");
-                            sbValue.Append(obj);
+                            sbValue.Append(EscapeCsvValue(obj));
                         }
                     }
                     //添加数据行
@@ -100,6 +100,16 @@ namespace ZalmeFen.AlarmManager
             // page, not UTF-8.
             File.WriteAllText(filePath, sb.ToString(), Encoding.Default);
             return result;
+        }
+
+        private static string EscapeCsvValue(object value)
+        {
+            string s = value == null ? string.Empty : value.ToString();
+            if (s.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+            {
+                return "\"" + s.Replace("\"", "\"\"") + "\"";
+            }
+            return s;
         }
         #endregion
     }
