@@ -41,10 +41,14 @@ namespace ZalmeFen.AlarmManager
                         // A database NULL leaves the property at its default value.
                         if (value != DBNull.Value)
                         {
-                            // Convert.ChangeType fails for Nullable<T> and enum property types,
-                            // and also when a value cannot be converted, such as text put into an
-                            // int.
-                            pi.SetValue(m, Convert.ChangeType(value, pi.PropertyType), null);
+                            // Nullable<T> and enum property types are filled through their underlying
+                            // type; conversion still fails when a value cannot be converted, such as
+                            // text put into an int.
+                            Type targetType = Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType;
+                            object converted = targetType.IsEnum
+                                ? (value is string s ? Enum.Parse(targetType, s) : Enum.ToObject(targetType, value))
+                                : Convert.ChangeType(value, targetType);
+                            pi.SetValue(m, converted, null);
                         }
                     }
                 }
