@@ -580,9 +580,9 @@ namespace ZalmeFen.Controls.UIControl.Axis
                         // Matched by both axis and card number, because axis numbers repeat across
                         // cards.
                         var data = motionMoveParam.MoveParameterList.FirstOrDefault(d => d.AxisNum == axs.AxisIndex && d.CardNum == axs.PO.AxisCardNum);
-                        // A missing entry ends the whole build, so the axes after it on this card
-                        // and on later cards are not listed.
-                        if (data == null) return;
+                        // A missing entry skips only this axis; the remaining axes are still
+                        // listed.
+                        if (data == null) continue;
 
                         access.MaxVelocity = data.MaxVelocity;
                         access.MinVelocity = data.MinVelocity;
