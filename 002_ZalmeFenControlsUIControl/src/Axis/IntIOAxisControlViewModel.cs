@@ -357,8 +357,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                 if (axis == null)
                 {
                     this.AxisType = AxisType.None;
-                    // Assigning null here makes the AxisMoveParam setter dereference a null value
-                    // when it computes the range.
+                    // With a null parameter item the AxisMoveParam setter keeps the previous range.
                     AxisMoveParam = null;
                 }
                 else
@@ -412,7 +411,8 @@ namespace ZalmeFen.Controls.UIControl.Axis
                 SetAndNotify(ref axisMoveParam, value);
                 // The relative step limit is the full soft travel; for example, Min -10 and Max 90
                 // give 100.
-                RelateMovePosMax = Math.Abs(axisMoveParam.MaxPosition - axisMoveParam.MinPosition);
+                if (axisMoveParam != null)
+                    RelateMovePosMax = Math.Abs(axisMoveParam.MaxPosition - axisMoveParam.MinPosition);
             }
         }
 
