@@ -254,7 +254,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
             {
                 MessageBox.Show("", LangGet.GetMessage("AxisToZeroDisabled"), "", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
-            else if (this.Axis.State.Servo)
+            else if (this.Axis != null && this.Axis.State.Servo)
             {
                 // Homing needs explicit confirmation, and any answer other than OK cancels it.
                 MessageBoxResult result = MessageBox.Show(LangGet.GetMessage("TheZeroReturnOperationCannotBeUndone"), LangGet.GetMessage("AreYouSureYouWantToPerformTheZeroReturnOperation"), LangGet.GetMessage("UserManagerWarning"), MessageBoxButton.OKCancel, MessageBoxImage.Warning);
