@@ -43,8 +43,8 @@ namespace ZalmeFen.Controls.UIControl
         private static void OnIOChanged(DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs e)
         {
             if (d is not BoolUmacIO ctrl) return;
-            // Setting IO to null throws here, since the name is read without a null check.
-            ctrl.ioName.Text = (e.NewValue as IOParam<bool>).IOName;
+            // Setting IO to null clears the name.
+            ctrl.ioName.Text = (e.NewValue as IOParam<bool>)?.IOName ?? string.Empty;
         }
         public IOParam<bool> IO
         {
