@@ -696,7 +696,7 @@ namespace ZalmeFen.Controls.UIControl
                 var data = Camera.SnapImage(2000);
                 if (data == null)
                 {
-                    if (!reConnectDevice(Camera)) throw new Exception(Camera.DeviceName + "相机重连失败！");
+                    if (!reConnectDevice(Camera)) { MessageBox.Show(Camera.DeviceName + "相机重连失败！"); return; }
                 }
                 Checked(Camera);
             }
@@ -843,7 +843,7 @@ namespace ZalmeFen.Controls.UIControl
                                 if (ConvertFunX != null && ConvertFunY != null)
                                 {
                                     if (ConvertFunX.Invoke(BaseLineWidthValue / 1000)/cameraPanel.HeightRatio > cameraPanel.ActualHeight ||
-                                        ConvertFunX.Invoke(BaseLineWidthValue / 1000)/cameraPanel.WidthRatio > cameraPanel.ActualWidth)
+                                        ConvertFunY.Invoke(BaseLineWidthValue / 1000)/cameraPanel.WidthRatio > cameraPanel.ActualWidth)
                                     {
                                         if (increase)
                                         {
@@ -853,7 +853,7 @@ namespace ZalmeFen.Controls.UIControl
                                     }
                                     cameraPanel.Tag = this.BaseLineWidthValue;                         
                                     cameraPanel.VirtualHeight = ConvertFunX.Invoke(BaseLineWidthValue / 1000);
-                                    cameraPanel.VirtualWidth = ConvertFunX.Invoke(BaseLineWidthValue / 1000);
+                                    cameraPanel.VirtualWidth = ConvertFunY.Invoke(BaseLineWidthValue / 1000);
                                 }
                             });
                             if (count <= 30)
