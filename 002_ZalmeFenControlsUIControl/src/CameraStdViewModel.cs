@@ -319,10 +319,10 @@ namespace ZalmeFen.Controls.UIControl
                 get => gain;
                 set
                 {
-                    // Only the inner camera is checked, so a null Camera wrapper throws here. When
-                    // the inner camera is missing, the value is dropped and no notification is
+                    // Both the wrapper and the inner camera are checked. When either is missing,
+                    // the value is dropped and no notification is
                     // raised.
-                    if (this.Camera.Camera == null)
+                    if (this.Camera?.Camera == null)
                     {
                         return;
                     }
@@ -346,7 +346,7 @@ namespace ZalmeFen.Controls.UIControl
                 get => exposure;
                 set
                 {
-                    if (this.Camera.Camera == null)
+                    if (this.Camera?.Camera == null)
                     {
                         return;
                     }
@@ -366,7 +366,7 @@ namespace ZalmeFen.Controls.UIControl
             {
                 get
                 {
-                    if (this.Camera.Camera == null)
+                    if (this.Camera?.Camera == null)
                     {
                         return false;
                     }
