@@ -65,6 +65,9 @@ namespace ZalmeFen.Controls.UIControl
 
             // As in DoubleParam, one object can fill both Param and ControlParam and is subscribed
             // to OnUpdate once, after the old handlers are removed.
+            ILaserObject oldObject = e.OldValue as ILaserObject;
+            if (oldObject != null)
+                oldObject.OnUpdate -= feed.Item_OnUpdateData;
             ILaserParam<Enum> param = e.NewValue as ILaserParam<Enum>;
             if (param != null)
             {
@@ -224,14 +227,13 @@ namespace ZalmeFen.Controls.UIControl
                     var param = Param.Param;
                     if (param != null)
                     {
-                        // Each button is compared in its own dispatcher call. rb is a foreach
-                        // variable, so every closure captures its own button.
-                        foreach (System.Windows.Controls.RadioButton rb in Mode.Items)
-                            DispatcherWrapper(() =>
-                            {
+                        // The buttons are enumerated and compared inside one dispatcher call.
+                        DispatcherWrapper(() =>
+                        {
+                            foreach (System.Windows.Controls.RadioButton rb in Mode.Items)
                                 if ((string)rb.Content == param.ToString())
                                     rb.IsChecked = true;
-                            });
+                        });
                     }
                 }
 
@@ -253,12 +255,12 @@ namespace ZalmeFen.Controls.UIControl
                     var mode = ControlParam.ControlMode;
                     if (mode != null)
                     {
-                        foreach (System.Windows.Controls.RadioButton rb in Ctrl_Mode.Items)
-                            DispatcherWrapper(() =>
-                            {
+                        DispatcherWrapper(() =>
+                        {
+                            foreach (System.Windows.Controls.RadioButton rb in Ctrl_Mode.Items)
                                 if ((string)rb.Content == mode.ToString())
                                     rb.IsChecked = true;
-                            });
+                        });
                     }
                     DispatcherWrapper(() => controlMode.Visibility = Visibility.Visible);
                 }
