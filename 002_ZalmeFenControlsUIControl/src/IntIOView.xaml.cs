@@ -27,7 +27,9 @@ namespace ZalmeFen.Controls.UIControl
         {
             if (d is not IntIOView ctrl) return;
 
+            if (e.OldValue is IOParam<int> oldIO) oldIO.PropertyChanged -= ctrl.IO_PropertyChanged;
             ctrl.InnerIO = e.NewValue as IOParam<int>;
+            if (ctrl.InnerIO == null) return;
             // Removing the handler before adding it keeps it from being attached twice when the
             // same signal is assigned again.
             ctrl.InnerIO.PropertyChanged -= ctrl.IO_PropertyChanged;
