@@ -74,6 +74,8 @@ namespace ZalmeFen.Controls.UIControl
         private static void OnPropChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             IntParam user = d as IntParam;
+            if (e.OldValue is ILaserObject oldObject)
+                oldObject.OnUpdate -= user.Item_OnUpdateData;
             if (e.NewValue is ILaserParam<int>)
             {
                 if (user.param!=null)
@@ -94,13 +96,17 @@ namespace ZalmeFen.Controls.UIControl
                 
                 user.ControlParam = e.NewValue as ILaserControlParam;
             }
-            (e.NewValue as ILaserObject).OnUpdate += user.Item_OnUpdateData;
+            if (e.NewValue is ILaserObject)
+            {
+                (e.NewValue as ILaserObject).OnUpdate += user.Item_OnUpdateData;
+            }
             // Runs one refresh at once so the panel shows current device data before the first
             // OnUpdate arrives.
             user.Item_OnUpdateData(); 
         }
 
         private ILaserParam<int> param;
+        private int focusVersion;
         private ILaserControlParam controlParam;
         public ILaserParam<int> Param
         {
@@ -240,16 +246,23 @@ namespace ZalmeFen.Controls.UIControl
         private void Value_GotFocus(object sender, RoutedEventArgs e)
         {
             // Stops device reads from overwriting the box while the user is typing.
-            Param.CanGetValue = false;
+            focusVersion++;
+            if (Param != null)
+            {
+                Param.CanGetValue = false;
+            }
         }
 
         private async void Value_LostFocus(object sender, RoutedEventArgs e)
         {
+            int version = focusVersion;
+            if (Param == null) return;
             this.value.Maximum = Param.MaxValue;
             this.value.Minimum = Param.MinValue;
             // Reads resume one second after focus leaves, which gives a Send click made in that
             // time a chance to reach the device before a refresh can replace the typed value.
             await Task.Delay(1000);
+            if (version != focusVersion) return;
             Param.CanGetValue = true;
         }
     }
