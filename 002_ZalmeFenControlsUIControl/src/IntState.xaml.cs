@@ -58,10 +58,13 @@ namespace ZalmeFen.Controls.UIControl
                 }
                 state = value;
                 // Clears every handler on OnUpdateState before subscribing, so other listeners on
-                // that event are dropped when this panel binds; a null state throws on the
-                // subscription below.
-                ReflectHelper.ClearAllEvents(state, "OnUpdateState");
-                state.OnUpdate += new Action(Item_OnUpdateData);
+                // that event are dropped when this panel binds; a null state leaves the panel
+                // unsubscribed.
+                if (state != null)
+                {
+                    ReflectHelper.ClearAllEvents(state, "OnUpdateState");
+                    state.OnUpdate += new Action(Item_OnUpdateData);
+                }
                 // Shows the current value straight away rather than waiting for the next update.
                 Item_OnUpdateData();
             }
