@@ -230,7 +230,7 @@ namespace ZalmeFen.Controls.UIControl
             {
                 // A laser with the same PO.ID counts as the device already shown, so it is not
                 // initialised again.
-                if (newLaserProp.PO.ID == laserView.Laser.PO.ID)
+                if (newLaserProp.PO != null && laserView.Laser.PO != null && newLaserProp.PO.ID == laserView.Laser.PO.ID)
                     return;
             }
             laserView.Laser = e.NewValue as ILaser;
@@ -238,6 +238,7 @@ namespace ZalmeFen.Controls.UIControl
 
         private async void Connect(object sender, RoutedEventArgs e)
         {
+            if (Laser == null) return;
             // Both buttons stay disabled while the call runs, so a second connect or disconnect
             // cannot start meanwhile.
             port_connect.IsEnabled = false;
