@@ -94,13 +94,13 @@ namespace ZalmeFen.Controls.UIControl
                 if (mPolyline.IsVisible)
                 {
                     ObservableCollection<LineSeries> lineSeries = e.NewValue as ObservableCollection<LineSeries>;
-                    // Empty input, or a single series with no points, shows the placeholder chart
+                    // Empty input, or series that all hold no points, shows the placeholder chart
                     // because Max() and Min() would throw on an empty sequence.
                     if (lineSeries == null || lineSeries.Count == 0)
                     {
                         mPolyline.Init();
                     }
-                    else if (lineSeries.Count == 1 && lineSeries[0].Points.Count == 0)
+                    else if (lineSeries.All(s => s.Points.Count == 0))
                     {
                         mPolyline.Init();
                     }
@@ -114,19 +114,22 @@ namespace ZalmeFen.Controls.UIControl
             }
         }
         /// <summary>
-        /// Draws the full chart. Every series must hold at least one point, since Max() and Min()
-        /// throw on empty sequences.
+        /// Draws the full chart. At least one series must hold a point, since Max() and Min()
+        /// throw on empty sequences; empty series are skipped for the range.
         /// </summary>
         void DrawChart(ObservableCollection<LineSeries> lineSeries)
         {
             try
             {
-                double maxValue = lineSeries[0].Points.Max();
-                double minValue = lineSeries[0].Points.Min();
+                LineSeries firstSeries = lineSeries.First(s => s.Points.Count > 0);
+                double maxValue = firstSeries.Points.Max();
+                double minValue = firstSeries.Points.Min();
                 if (lineSeries.Count > 1)
                 {
                     foreach (LineSeries ln in lineSeries)
                     {
+                        if (ln.Points.Count == 0)
+                            continue;
                         if (maxValue < ln.Points.Max())
                             maxValue = ln.Points.Max();
                         if (minValue > ln.Points.Min())
