@@ -22,6 +22,7 @@ namespace ZalmeFen.Controls.UIControl
         private ILaserControlParam pecControl;
         private ILaserControlParam dutyWidthControl;
         private ILaserParam<Enum> dutyMode;
+        private int focusVersion;
         Dictionary<string, Enum> pec_mode_dict = new Dictionary<string, Enum>();
         Dictionary<string, Enum> dutywidth_mode_dict = new Dictionary<string, Enum>();
         Dictionary<string, Enum> duty_mode_dict = new Dictionary<string, Enum>();
@@ -357,12 +358,14 @@ namespace ZalmeFen.Controls.UIControl
         {
             // Refresh stays off until the field loses focus, so a device update cannot overwrite a
             // value the operator is still typing.
+            focusVersion++;
             if (DutyWidth != null) DutyWidth.CanGetValue = false;
             if (PEC != null) PEC.CanGetValue = false;
         }
 
         private async void Value_LostFocus(object sender, RoutedEventArgs e)
         {
+            int version = focusVersion;
             if (DutyWidth != null)
             {
                 dutyWidthInput.Maximum = DutyWidth.MaxValue;
@@ -376,6 +379,7 @@ namespace ZalmeFen.Controls.UIControl
             // Polling resumes one second after focus leaves, which gives a send made on leaving
             // the field time to reach the device before the shown value is read back again.
             await Task.Delay(1000);
+            if (version != focusVersion) return;
             if (DutyWidth != null) DutyWidth.CanGetValue = true;
             if (PEC != null) PEC.CanGetValue = true;
         }
