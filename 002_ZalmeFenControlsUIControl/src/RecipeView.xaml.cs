@@ -197,6 +197,7 @@ namespace ZalmeFen.Controls.UIControl
                 // Handled is set before any lookup so ancestor items never process this drop.
                 e.Handled = true;
                 TreeViewItem treeViewItemNew = GetNearestContainer(e.OriginalSource as UIElement);
+                _target = null;
                 if (treeViewItemNew != null && draggedItem != null)
                 {
 
