@@ -68,10 +68,10 @@ namespace ZalmeFen.Controls.UIControl
                 // into this control after it is replaced.
                 if (state != null) state.OnUpdate -= Item_OnUpdateData;
                 state = value;
+                if (state == null) return;
                 //清理数据
                 ReflectHelper.ClearAllEvents(state, "OnUpdateState");
-                // Assigning null reaches this line and throws, so LaserProp must only be set to a
-                // non-null state.
+                // Assigning null returns above, so only a non-null state is subscribed here.
                 state.OnUpdate += Item_OnUpdateData;
                 // Pull the current value at once so the control does not stay blank until the next
                 // update event.
