@@ -89,7 +89,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 // Only the first IDIO device is used, even if several are registered.
                 IOProp = _deviceList.GetDevices<IDIO>().FirstOrDefault();
 
-                var dll = IOProp.GetGroupNames().ToList();
+                var dll = IOProp?.GetGroupNames().ToList() ?? new List<string>();
                 var needSetValues = new List<string>();
                 foreach (var gn in dll)
                 {
