@@ -364,8 +364,9 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
 
         /// <summary>
         /// Cards with a null PO are skipped. A node whose axis number has no matching driver axis
-        /// keeps a null Axis. The first node is selected before the commands are created, and the
-        /// view model subscribes to the event aggregator only if one is registered.
+        /// keeps a null Axis. The first node, if it has an axis, is selected before the commands
+        /// are created, and the view model subscribes to the event aggregator only if one is
+        /// registered.
         /// </summary>
         public MotionInitViewModel(List<DormeVik> dormeVikList)
         {
@@ -390,7 +391,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 }
             }
 
-            if (MotionList.Count > 0)
+            if (MotionList.Count > 0 && MotionList[0].Axis != null)
             {
                 SelectedMotion = MotionList[0];
             }
@@ -457,10 +458,10 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
 
                     var po = p.PO;
 
-                    return po.CategoryName == item.CardName;
+                    return po != null && po.CategoryName == item.CardName;
                 });
 
-                if (card == null)
+                if (card == null || card.Axises == null)
                     continue;
 
                 IAxis axis = card.Axises.Find(w => w.AxisIndex == item.Index);
