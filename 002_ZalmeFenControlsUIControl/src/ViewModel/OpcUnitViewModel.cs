@@ -226,8 +226,8 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
         private TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
 
         /// <summary>
-        /// oModel may be null; every command handler returns early in that case, but InitParams
-        /// casts and reads parameters without a null check.
+        /// oModel may be null; every command handler returns early in that case, and InitParams
+        /// then looks up no parameters.
         /// </summary>
         public OpcUnitViewModel(ILaser oModel)
         {
@@ -263,6 +263,10 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
         /// </summary>
         void InitParams()
         {
+            if (_oModel == null)
+            {
+                return;
+            }
             extActivation = ((ILaserConfig)_oModel).GetParam("ExtActivation") as ILaserParam<bool>;
             laserOn = ((ILaserConfig)_oModel).GetParam("LaserOn") as ILaserParam<bool>;
             ((ILaserObject)laserOn).OnUpdate += () =>
@@ -302,8 +306,8 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 // The button text follows the status read after Connect returns, so a failed
                 // connect leaves it offering "Connect" again.
                 ConContent = _oModel.DeviceStatus == DeviceStatus.Connected ? LaserLabelName.DisConnStr : LaserLabelName.ConnectStr;
-                // The external-activation state read here is later written back by
-                // LasterInnerControl.
+                // The external-activation state read here is what LasterInnerControl flips and
+                // writes.
                 _isRadioChecked = extActivation.Param;
                 
                 // When external activation is off, the emission and activation labels keep their
@@ -347,8 +351,8 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
  
 
         /// <summary>
-        /// Resets the emission and activation labels, then writes the stored external-activation
-        /// state and waits until the device confirms it.
+        /// Resets the emission and activation labels, then flips and writes the stored
+        /// external-activation state and waits until the device confirms it.
         /// </summary>
         async  void LasterInnerControl(object obj)
         {
@@ -361,6 +365,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
             ActivateContent = LaserLabelName.ActivateStr;
             LaserInt = 0;
             ActivateInt = 0;
+            _isRadioChecked = !_isRadioChecked;
             extActivation.Param = _isRadioChecked;
             await extActivation.IsSetted();
 

@@ -104,6 +104,8 @@ namespace ZalmeFen.Tests.Controls
 
             Assert.True(TestHost.WaitFor(() => vm.ParamItems[1].Flag));
             Assert.Equal(LaserLabelName.LaserOffStr, vm.LaserOnOff);
+            vm.LasterInnerControlCmd.Execute(null);
+            Assert.True(TestHost.WaitFor(() => ((OpcLaserUnit)unit).ExtActivation.Param));
             unit.Close();
         }
 
