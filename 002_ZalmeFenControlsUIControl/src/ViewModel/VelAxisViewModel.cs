@@ -214,9 +214,9 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 }
             }
 
-            // Selecting the first node loads its parameters into the panel. With no listed axes
-            // nothing is selected, and Axis cannot be read.
-            if (MotionList.Count > 0)
+            // Selecting the first node loads its parameters into the panel. With no listed axes,
+            // or a first node without a velocity axis, nothing is selected, and Axis cannot be read.
+            if (MotionList.Count > 0 && MotionList[0].Axis is IVelAxis)
             {
                 SelectedMotion = MotionList[0];
             }
@@ -279,8 +279,8 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
         {           
             foreach (var item in MotionList)
             {
-                var DormeVik = DormeVikList.FirstOrDefault(p => p.PO.CategoryName == item.CardName);
-                if (DormeVik == null)
+                var DormeVik = DormeVikList.FirstOrDefault(p => p.PO != null && p.PO.CategoryName == item.CardName);
+                if (DormeVik == null || DormeVik.Axises == null)
                     continue;
                 var asix = DormeVik.Axises.Find(w => w.AxisIndex == item.Index);
                 if (asix == null)
