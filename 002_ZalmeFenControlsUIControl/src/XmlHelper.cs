@@ -5,14 +5,14 @@ using System.Xml.Serialization;
 namespace ZalmeFen.Controls.UIControl
 {
     /// <summary>
-    /// XML load and save helpers that report failure through the return value rather than by
-    /// throwing.
+    /// XML load and save helpers. Loading reports failure through the return value rather than by
+    /// throwing; saving passes any failure on to the caller.
     /// </summary>
     public class XmlHelper
     {
         public static void Serialize<T>(T o, string filePath)
         {
-            // Any failure, from the serializer or the file, is swallowed, so the caller cannot
+            // Any failure, from the serializer or the file, is rethrown, so the caller can
             // tell whether the file was written.
             try
             {
@@ -26,7 +26,7 @@ namespace ZalmeFen.Controls.UIControl
             }
             catch (Exception e)
             {
-
+                throw;
             }
         }
         /// <summary>
