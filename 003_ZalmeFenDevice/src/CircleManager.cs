@@ -37,6 +37,7 @@ namespace ZalmeFen.Device
         public void Shuffle()
         {
             Random rng = new Random();
+            lock (circleCallbacks)
             for (int i = circleCallbacks.Count - 1; i >= 0; i--)
             {
                 int j = rng.Next(0, i + 1);
@@ -47,16 +48,19 @@ namespace ZalmeFen.Device
         }
         public void AddCircleCallbacks(IEnumerable<ICircleCallback> ccs)
         {
+            lock (circleCallbacks)
             circleCallbacks.AddRange(ccs);
         }
 
         public void AddCircleCallback(ICircleCallback cc)
         {
+            lock (circleCallbacks)
             circleCallbacks.Add(cc);
         }
 
         public void ClearCircleCallbacks()
         {
+            lock (circleCallbacks)
             circleCallbacks.Clear();
         }
 
@@ -132,6 +136,7 @@ namespace ZalmeFen.Device
                     {
                         // Cancellation from disposal propagates out and ends the write task;
                         // StopCircle absorbs it.
+                        mre.Set();
                         throw ex;
                     }
                     catch (Exception ex)
@@ -178,10 +183,10 @@ namespace ZalmeFen.Device
             int loopCount = 0;
             List<int> offsets = new List<int>();
             Random rnd = new Random();
+            lock (circleCallbacks)
             foreach (ICircleCallback cc in circleCallbacks)
             {
-                // One offset is drawn per callback present when the loop begins, matched to the
-                // callback by position.
+                // One offset is drawn per callback, matched to the callback by position.
                 offsets.Add(rnd.Next(1000));
             }
             while (!disposeToken.IsCancellationRequested)
@@ -191,8 +196,17 @@ namespace ZalmeFen.Device
                 // priorities the phase shifts at the wrap.
                 if (loopCount > 1000) loopCount = 0;
                 int callBackIdx = 0;
+                ICircleCallback[] snapshot;
+                lock (circleCallbacks)
+                {
+                    snapshot = circleCallbacks.ToArray();
+                }
+                while (offsets.Count < snapshot.Length)
+                {
+                    offsets.Add(rnd.Next(1000));
+                }
 
-                foreach (ICircleCallback circleCallback in circleCallbacks)
+                foreach (ICircleCallback circleCallback in snapshot)
                 {
                     if (disposeToken.IsCancellationRequested)
                     {

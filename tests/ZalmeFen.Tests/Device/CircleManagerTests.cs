@@ -38,5 +38,49 @@ namespace ZalmeFen.Tests.Device
             Assert.Equal(1, seldom.Writes);
             Assert.Equal(0, often.Writes);
         }
+
+        [Fact]
+        public void ACallbackAddedWhileRunningIsPolledToo()
+        {
+            var first = new Counter { ReadPriority = 1 };
+            var added = new Counter { ReadPriority = 1 };
+            var circle = new CircleManager { ReadSleepTime = 1, WriteSleepTime = 1 };
+            circle.AddCircleCallback(first);
+            circle.StartCircle();
+            Assert.True(TestHost.WaitFor(() => first.Reads > 0));
+
+            circle.AddCircleCallback(added);
+            Assert.True(TestHost.WaitFor(() => added.Reads > 5));
+            circle.StopCircle();
+        }
+
+        /// <summary>
+        /// A write that gives up when the manager is disposed.
+        /// </summary>
+        private sealed class WaitingWrite : ICircleCallback
+        {
+            public int ReadPriority { get; set; } = 1;
+            public bool ReadIfChanged(int timeout = -1, CancellationToken token = default) => false;
+            public bool RemoveDifference(int timeout = -1, CancellationToken token = default)
+            {
+                token.WaitHandle.WaitOne();
+                token.ThrowIfCancellationRequested();
+                return true;
+            }
+            public Task<bool> IsSetted() => Task.FromResult(true);
+        }
+
+        [Fact]
+        public void StoppingEndsAWriteThatIsStillWaiting()
+        {
+            var write = new WaitingWrite();
+            var circle = new CircleManager { ReadSleepTime = 1, WriteSleepTime = 1 };
+            circle.AddCircleCallback(write);
+            circle.StartCircle();
+            circle.AddToSetQueue(write);
+            Thread.Sleep(100);
+
+            Assert.True(Task.Run(circle.StopCircle).Wait(5000));
+        }
     }
 }
