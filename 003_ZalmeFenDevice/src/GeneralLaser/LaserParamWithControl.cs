@@ -76,8 +76,11 @@ namespace ZalmeFen.Device.GeneralLaser
         public override bool RemoveDifference(int timeout, System.Threading.CancellationToken token)
         {
             var isSettedValue = base.RemoveDifference(timeout, token);
-            if (!CanSetValue)
+            if (!CanSetControlMode)
+            {
+                controlTcs?.TrySetResult(false);
                 return isSettedValue;
+            }
             // With no mode requested, only the outcome of the value write counts.
             if (referecnControlMode == null)
                 return isSettedValue;
@@ -140,15 +143,18 @@ namespace ZalmeFen.Device.GeneralLaser
             return true;
         }
         /// <summary>
-        /// A missing mode request or an already matching mode counts as success, and controlTcs is
-        /// left pending.
+        /// A missing mode request or an already matching mode counts as success; controlTcs is
+        /// left pending only when no mode is requested.
         /// </summary>
         public override bool RemoveDifference(int timeout, System.Threading.CancellationToken token)
         {
             if (referecnControlMode == null)
                 return true;
             if (referecnControlMode.Equals(controlMode))
+            {
+                controlTcs?.TrySetResult(true);
                 return true;
+            }
             if (CanSetControlMode && TrySetControlMode(referecnControlMode, timeout, token))
             {
                 controlTcs?.TrySetResult(true);
