@@ -128,12 +128,11 @@ namespace ZalmeFen.Device.GeneralLaser
         }
 
         /// <summary>
-        /// The returned task is never started, so waiting on it blocks forever; callers must not
-        /// await it.
+        /// The returned task is already completed with true, so it may be awaited or waited on.
         /// </summary>
         public Task<bool> IsSetted()
         {
-            return new Task<bool>(() => true);
+            return Task.FromResult(true);
         }
     }
 }
