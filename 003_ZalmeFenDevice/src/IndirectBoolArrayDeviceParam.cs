@@ -35,10 +35,17 @@ namespace ZalmeFen.Device
         }
 
         /// <summary>
-        /// Assigning an element through the returned list only queues a set; referenceValue and tcs
-        /// are left unchanged.
+        /// Assigning an element through the returned list updates referenceValue and queues a set.
         /// </summary>
-        private void ChangedArray_IndexChanged(int index, bool v) => raiseSet.Invoke(this);
+        private void ChangedArray_IndexChanged(int index, bool v)
+        {
+            bool pending = tcs != null && !tcs.Task.IsCompleted && referenceValue != null;
+            var list = new List<bool>(pending ? referenceValue : readValue);
+            list[index] = v;
+            if (!pending) tcs = new TaskCompletionSource<bool>();
+            referenceValue = list;
+            raiseSet.Invoke(this);
+        }
 
         public IList<bool> Array
         {
@@ -96,14 +103,18 @@ namespace ZalmeFen.Device
 
         public bool RemoveDifference(int timeout = -1, CancellationToken token = default)
         {
-            // Success completes tcs with true; failure leaves tcs pending, unlike the scalar
+            // Success completes tcs with true; failure completes it with false, as in the scalar
             // wrappers.
             if (handle.TrySetArray(referenceValue, 0, Length, timeout, token) && ReadIfChanged(timeout, token))
             {
                 tcs?.TrySetResult(true);
                 return true;
             }
-            else return false;
+            else
+            {
+                tcs?.TrySetResult(false);
+                return false;
+            }
         }
     }
 }
