@@ -38,10 +38,17 @@ namespace ZalmeFen.Device
         }
 
         /// <summary>
-        /// An element edit queues a set without updating referenceValue, so the last assigned whole
-        /// array, or null, is written.
+        /// Element edits update referenceValue from the pending or last read array and queue a set.
         /// </summary>
-        private void ChangedArray_IndexChanged(int index, double v) => raiseSet(this);
+        private void ChangedArray_IndexChanged(int index, double v)
+        {
+            bool pending = tcs != null && !tcs.Task.IsCompleted && referenceValue != null;
+            var list = new List<double>(pending ? referenceValue : readValue);
+            list[index] = v;
+            if (!pending) tcs = new TaskCompletionSource<bool>();
+            referenceValue = list;
+            raiseSet(this);
+        }
             
         public IList<double> Array
         {
@@ -100,13 +107,17 @@ namespace ZalmeFen.Device
 
         public bool RemoveDifference(int timeout = -1, CancellationToken token = default)
         {
-            // A failed attempt leaves tcs pending instead of completing it with false.
+            // A failed attempt completes tcs with false.
             if (handle.TrySetArray(referenceValue, 0, Length, timeout, token) && ReadIfChanged(timeout, token))
             {
                 tcs?.TrySetResult(true);
                 return true;
             }
-            else return false;
+            else
+            {
+                tcs?.TrySetResult(false);
+                return false;
+            }
         }
     }
 }
