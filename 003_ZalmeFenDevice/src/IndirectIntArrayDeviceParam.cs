@@ -38,9 +38,17 @@ namespace ZalmeFen.Device
         }
 
         /// <summary>
-        /// Element edits queue a set but leave referenceValue as the last whole array assigned.
+        /// Element edits update referenceValue from the pending or last read array and queue a set.
         /// </summary>
-        private void ChangedArray_IndexChanged(int index, int v) => raiseSet(this);
+        private void ChangedArray_IndexChanged(int index, int v)
+        {
+            bool pending = tcs != null && !tcs.Task.IsCompleted && referenceValue != null;
+            var list = new List<int>(pending ? referenceValue : readValue);
+            list[index] = v;
+            if (!pending) tcs = new TaskCompletionSource<bool>();
+            referenceValue = list;
+            raiseSet(this);
+        }
 
         public IList<int> Array
         {
@@ -94,13 +102,17 @@ namespace ZalmeFen.Device
 
         public bool RemoveDifference(int timeout = -1, CancellationToken token = default)
         {
-            // On failure tcs stays pending and is not completed with false.
+            // On failure tcs is completed with false.
             if (handle.TrySetArray(referenceValue, 0, Length, timeout, token) && ReadIfChanged(timeout, token))
             {
                 tcs?.TrySetResult(true);
                 return true;
             }
-            else return false;
+            else
+            {
+                tcs?.TrySetResult(false);
+                return false;
+            }
         }
     }
 }
