@@ -85,6 +85,8 @@ namespace ZalmeFen.Device
         public static void LogInfo_CSV(string msg, string filename, string filePath ="")
         {
             Monitor.Enter(_fileLock);
+            try
+            {
             var directory = string.IsNullOrEmpty(filePath)? _filePath: filePath;
             if (!Directory.Exists(directory))
             {
@@ -95,7 +97,11 @@ namespace ZalmeFen.Device
             {              
                 sw.WriteLine($"{msg}");           
             }
-            Monitor.Exit(_fileLock);
+            }
+            finally
+            {
+                Monitor.Exit(_fileLock);
+            }
         }
 
         /// <summary>
@@ -105,6 +111,8 @@ namespace ZalmeFen.Device
         private static void WriteMessageToFile(LogMesg mesg)
         {
             Monitor.Enter(_fileLock);
+            try
+            {
             if (!Directory.Exists(_filePath))
                 Directory.CreateDirectory(_filePath);
 
@@ -130,8 +138,11 @@ namespace ZalmeFen.Device
             {
                 CopyToBak(path);
             }
-
-            Monitor.Exit(_fileLock);
+            }
+            finally
+            {
+                Monitor.Exit(_fileLock);
+            }
         }
 
         /// <summary>
@@ -164,6 +175,8 @@ namespace ZalmeFen.Device
             string sTempName = string.Empty;
 
             Monitor.Enter(_fileLock);
+            try
+            {
             //产生一个不存在的循环文件名
             do
             {
@@ -174,8 +187,11 @@ namespace ZalmeFen.Device
             //将原来的文件COPY成一个新的文件，然后再删除，相当于MOVE
             File.Copy(sFileName, sTempName);
             File.Delete(sFileName);
-
-            Monitor.Exit(_fileLock);
+            }
+            finally
+            {
+                Monitor.Exit(_fileLock);
+            }
         }
         #endregion
     }
