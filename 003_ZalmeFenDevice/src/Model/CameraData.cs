@@ -264,7 +264,7 @@ namespace ZalmeFen.Device.Model
             // Reuses the destination buffer when the size already matches.
             if (desCameraData._bufferData == null)
             {
-                desCameraData._bufferData = new byte[_bufferData.Length];
+                desCameraData._bufferData = _bufferData == null ? null : new byte[_bufferData.Length];
             }
             else if (_bufferData == null)
             {
