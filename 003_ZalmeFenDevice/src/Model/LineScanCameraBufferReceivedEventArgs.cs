@@ -54,10 +54,11 @@ namespace ZalmeFen.Device.Model
         public ManagedLineScanCameraData(int w, int h, int bit, System.IntPtr addr, long id, DateTime time) : 
             base(w, h, bit, addr, id, time)
         {
-            // Copies w*h bytes from the source into memory this object owns, so the source buffer
-            // can be reused.
-            System.IntPtr dataAdr = System.Runtime.InteropServices.Marshal.AllocHGlobal(w * h);
-            CopyAPI.CopyMemory(dataAdr, addr, w * h);
+            // Copies w*h pixels (of bit depth rounded up to whole bytes) from the source into memory
+            // this object owns, so the source buffer can be reused.
+            int size = w * h * ((bit + 7) / 8);
+            System.IntPtr dataAdr = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
+            CopyAPI.CopyMemory(dataAdr, addr, size);
             // Replaces the base Address with the owned copy; the original pointer is not kept.
             Address = dataAdr;
         }
