@@ -174,6 +174,7 @@ namespace ZalmeFen.Device
 
       var data = e.CameraData;
       if (Preprocess != null) data = Preprocess.Process(e.CameraData);
+      if (data != null && data != e.CameraData) e.CameraData.SetCameraData(data);
 
       // Only continuous or software-triggered frames enter the ring buffer and wake GetNextFrame;
       // hardware-triggered frames in other modes reach subscribers only through
@@ -291,14 +292,14 @@ namespace ZalmeFen.Device
           src = Marshal.AllocHGlobal(e.CameraData.BufferData.Length);
           Marshal.Copy(e.CameraData.BufferData, 0, src, e.CameraData.BufferData.Length);
           RotateHelper.ImgRotate(src, (int)e.CameraData.Width, (int)e.CameraData.Height, 1, 90);
-          // The mirror is applied after rotation, still passing the pre-rotation width and height.
+          // The mirror is applied after rotation, passing the rotated width and height.
           switch (PO.MirrorType)
           {
             case MirrorType.Row:
-              RotateHelper.ImgFlipX(src, (int)e.CameraData.Width, (int)e.CameraData.Height, 1);
+              RotateHelper.ImgFlipX(src, (int)e.CameraData.Height, (int)e.CameraData.Width, 1);
               break;
             case MirrorType.Column:
-              RotateHelper.ImgFlipY(src, (int)e.CameraData.Width, (int)e.CameraData.Height, 1);
+              RotateHelper.ImgFlipY(src, (int)e.CameraData.Height, (int)e.CameraData.Width, 1);
               break;
             case MirrorType.None:
             default:
@@ -338,10 +339,10 @@ namespace ZalmeFen.Device
           switch (PO.MirrorType)
           {
             case MirrorType.Row:
-              RotateHelper.ImgFlipX(src, (int)e.CameraData.Width, (int)e.CameraData.Height, 1);
+              RotateHelper.ImgFlipX(src, (int)e.CameraData.Height, (int)e.CameraData.Width, 1);
               break;
             case MirrorType.Column:
-              RotateHelper.ImgFlipY(src, (int)e.CameraData.Width, (int)e.CameraData.Height, 1);
+              RotateHelper.ImgFlipY(src, (int)e.CameraData.Height, (int)e.CameraData.Width, 1);
               break;
             case MirrorType.None:
             default:
@@ -688,6 +689,7 @@ namespace ZalmeFen.Device
       }
       // The trigger is fired on a worker after 100 ms so this thread is already waiting on the
       // frame event when the image arrives; GetNextFrame then waits up to 5000 ms.
+      _autoWaitForImageEvent.Reset();
       Task.Factory.StartNew(() =>
       {
         Thread.Sleep(100);
@@ -833,13 +835,13 @@ namespace ZalmeFen.Device
       CameraData cdata = null;
       if (PO.IsSimulate)
       {
-        PO.IsSimulatorCallSnap?.Invoke();
         var waitBuffer = new TaskCompletionSource<CameraData>();
-        // In simulation the snap callback is invoked first, then this waits with no timeout for
-        // the next buffer, ignoring waitime, and returns the raw frame before rotation and
+        // In simulation this subscribes before the snap callback is invoked, then waits up to
+        // waitime for the next buffer, and returns the raw frame before rotation and
         // buffering.
         _cameraLogic.CameraBufferReceived += op;
-        waitBuffer.Task.Wait();
+        PO.IsSimulatorCallSnap?.Invoke();
+        waitBuffer.Task.Wait((int)waitime);
         _cameraLogic.CameraBufferReceived -= op;
         if (waitBuffer.Task.IsCompleted)
           return waitBuffer.Task.Result;
