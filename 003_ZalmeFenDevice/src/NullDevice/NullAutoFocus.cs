@@ -21,7 +21,7 @@ namespace ZalmeFen.Device.NullDevice
         public string DeviceShowName { get; set; }
 
         //设备全局Guid
-        public Guid DeviceGuid => Guid.NewGuid();
+        public Guid DeviceGuid { get; } = Guid.NewGuid();
 
         public Devicetype DeviceType => Devicetype.AutoFocus;
 
