@@ -74,16 +74,16 @@ namespace ZalmeFen.Device.NullDevice
         public event Action<string> BarcodeEvent;
 
         /// <summary>
-        /// Returns a null Task rather than a finished one, so awaiting it throws.
+        /// Returns a finished Task whose result is null.
         /// </summary>
         public Task<MessageImage> BeginScan(int timeout, Size size)
         {
-            return null;
+            return Task.FromResult<MessageImage>(null);
         }
 
         public Task<string> BeginScan(int timeout)
         {
-            return null;
+            return Task.FromResult<string>(null);
         }
 
         public bool StartGrabbing()
@@ -92,11 +92,11 @@ namespace ZalmeFen.Device.NullDevice
         }
 
         /// <summary>
-        /// Also a null Task; the interface version below returns false instead.
+        /// A finished Task with result false, like the interface version below.
         /// </summary>
         public Task<bool> StopGrabbing()
         {
-            return null;
+            return Task.FromResult(false);
         }
 
         public bool TryScan(ref MessageImage BarAndImage, int timeout, Size size)
