@@ -156,8 +156,9 @@ namespace ZalmeFen.Device.NullDevice
         /// </summary>
         public DriverLibResult Open()
         {
-            // Throws NullReferenceException if ConnectId is not a HeaterPO. Each call appends
-            // without clearing, so calling Open twice doubles the heater list.
+            // Throws NullReferenceException if ConnectId is not a HeaterPO. Each call rebuilds
+            // the heater list from the configured heaters.
+            this.Heaters.Clear();
             foreach (var item in PO.Heaters)
             {
                 // One NullHeater per configured HeaterPara, opened right away.
