@@ -104,11 +104,11 @@ namespace ZalmeFen.Device.NullDevice
         }
 
         /// <summary>
-        /// Returns null rather than a Task, so awaiting it throws a NullReferenceException.
+        /// Returns a completed Task whose result is false, the same as Snap.
         /// </summary>
         public Task<bool> SnapAsync(int timeout = 20000, int operation = 0)
         {
-            return null;
+            return Task.FromResult(false);
         }
 
         #endregion
