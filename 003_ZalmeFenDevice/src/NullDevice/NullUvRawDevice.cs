@@ -96,12 +96,11 @@ namespace ZalmeFen.Device.NullDevice
         }
 
         /// <summary>
-        /// Returns null rather than an empty enumerator, so a foreach over this device throws;
-        /// check Count first.
+        /// Returns an empty enumerator, so a foreach over this device yields nothing.
         /// </summary>
         public IEnumerator<IUV> GetEnumerator()
         {
-            return null;
+            return new List<IUV>().GetEnumerator();
         }
 
         public double GetIntensity()
@@ -139,7 +138,7 @@ namespace ZalmeFen.Device.NullDevice
 
 
         /// <summary>
-        /// The non-generic enumerator passes on the same null.
+        /// The non-generic enumerator passes on the same empty enumerator.
         /// </summary>
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
