@@ -43,12 +43,14 @@ namespace ZalmeFen.Device.NullDevice
 
         public string DeviceShowName { get; set; }
 
+        private readonly Guid deviceGuid = Guid.NewGuid();
+
         /// <summary>
-        /// A new Guid on every read, so two reads never compare equal; do not use it as a key.
+        /// Created once per instance, so every read returns the same value.
         /// </summary>
         public Guid DeviceGuid
         {
-            get { return Guid.NewGuid(); }
+            get { return deviceGuid; }
         }
 
         public Devicetype DeviceType
