@@ -32,11 +32,11 @@ namespace ZalmeFen.Device
             return true;
         }
         /// <summary>
-        /// Null rather than an empty enumerator, so a foreach over this object throws.
+        /// An empty enumerator, so a foreach over this object yields nothing.
         /// </summary>
         public IEnumerator<IMwScanItem> GetEnumerator()
         {
-            return null;
+            return Enumerable.Empty<IMwScanItem>().GetEnumerator();
         }
 
         public bool Initalize()
@@ -59,11 +59,11 @@ namespace ZalmeFen.Device
 
 
         /// <summary>
-        /// Also null for non-generic enumeration.
+        /// The same empty enumerator for non-generic enumeration.
         /// </summary>
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return null;
+            return GetEnumerator();
         }
 
     }
