@@ -28,11 +28,15 @@ namespace ZalmeFen.Device
         {
             get
             {
-                // ErrorMessage needs a field named after the alarm value; a value with no member,
-                // or a member without a DescriptionAttribute, makes the lookup fail with a null
-                // reference.
+                // ErrorMessage needs a field named after the alarm value; a value with no member
+                // returns the value's text, and a member without a DescriptionAttribute makes the
+                // lookup fail with a null reference.
                 var fieldName = this.alarmNo.ToString();
                 var field = this.alarmNo.GetType().GetField(fieldName);
+                if (field == null)
+                {
+                    return fieldName;
+                }
                 var att = field.GetCustomAttributes(typeof(DescriptionAttribute), false).FirstOrDefault() as Attribute;
                 var descriptionAtt = (DescriptionAttribute)att;
                 return descriptionAtt.Description;
