@@ -85,6 +85,9 @@ namespace ZalmeFen.Controls.UIControl
         {
             DoubleParam feed = d as DoubleParam;
 
+            ILaserObject oldObject = e.OldValue as ILaserObject;
+            if (oldObject != null)
+                oldObject.OnUpdate -= feed.Item_OnUpdateData;
             ILaserParam<Double> param = e.NewValue as ILaserParam<Double>;
             if (param != null)
             {
@@ -116,6 +119,7 @@ namespace ZalmeFen.Controls.UIControl
         }
 
         private ILaserParam<Double> param;
+        private int focusVersion;
         public ILaserParam<Double> Param
         {
             get { return param; }
@@ -251,16 +255,20 @@ namespace ZalmeFen.Controls.UIControl
         /// </summary>
         private void Value_GotFocus(object sender, RoutedEventArgs e)
         {
-            Param.CanGetValue = false;
+            focusVersion++;
+            if (Param != null) Param.CanGetValue = false;
         }
 
         private async void Value_LostFocus(object sender, RoutedEventArgs e)
         {
+            int version = focusVersion;
+            if (Param == null) return;
             value.Maximum = Param.MaxValue;
             value.Minimum = Param.MinValue;
             // Reads resume one second after focus leaves, so a value just sent is not at once
             // replaced by an older reading.
             await Task.Delay(1000);
+            if (version != focusVersion) return;
             Param.CanGetValue = true;
         }
     }
