@@ -40,13 +40,13 @@ namespace ZalmeFen.Controls.UIControl
         private static void OnIOChanged(DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs e)
         {
             if (d is not IntIO ctrl) return;
+            if (e.OldValue is IOParam<int> oldIO)
+                oldIO.PropertyChanged -= ctrl.IO_PropertyChanged;
+            if (ctrl.IO == null) return;
             ctrl.ioValue.Text = ctrl.IO.Param.ToString();
          
             // The signal's IOName overwrites any text set earlier through the IOName property.
             ctrl.ioName.Text = (e.NewValue as IOParam<int>).IOName;
-
-            if (e.OldValue is IOParam<int> oldIO)
-                oldIO.PropertyChanged -= ctrl.IO_PropertyChanged;
 
             ctrl.IO.PropertyChanged += ctrl.IO_PropertyChanged;
         }
