@@ -50,9 +50,9 @@ namespace ZalmeFen.Controls.UIControl
         private static void OnPropChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             IntPower user = d as IntPower;
-            // Binding null makes the Param setter throw, so this control always needs a power
-            // object.
+            // Binding null unhooks the old power object and leaves the limits as they are.
             user.Param = e.NewValue as IntLaserPower; 
+            if (user.Param == null) return;
             user.value.Minimum = user.Param.Power.MinValue;
             user.value.Maximum = user.Param.Power.MaxValue;
         }
@@ -70,6 +70,7 @@ namespace ZalmeFen.Controls.UIControl
                     param.OnUpdate -= Item_OnUpdateData;
                 }
                 param = value;
+                if (param == null) return;
                 param.OnUpdate += new Action(Item_OnUpdateData);
                 // Refreshes at once so the panel shows current data without waiting for the first
                 // OnUpdate.
