@@ -96,9 +96,9 @@ namespace ZalmeFen.Controls.UIControl
                 
                 user.ControlParam = e.NewValue as ILaserControlParam;
             }
-            if (e.NewValue is ILaserObject)
+            if (e.NewValue is ILaserObject laserObject)
             {
-                (e.NewValue as ILaserObject).OnUpdate += user.Item_OnUpdateData;
+                laserObject.OnUpdate += user.Item_OnUpdateData;
             }
             // Runs one refresh at once so the panel shows current device data before the first
             // OnUpdate arrives.
