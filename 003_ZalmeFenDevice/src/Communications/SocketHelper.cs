@@ -376,12 +376,13 @@ namespace ZalmeFen.Device.Communications
                 if (disposing)
                 {
                 }
-                // EndReceive blocks until the pending receive completes.
+                // Closing first ends the pending receive, whose own callback completes it; this
+                // then waits for that.
+                Disconnect();
                 if (ar_ != null && !ar_.IsCompleted)
                 {
-                    _socketClient.EndReceive(ar_);
+                    ar_.AsyncWaitHandle.WaitOne();
                 }
-                Disconnect();
 
                 disposedValue = true;
             }

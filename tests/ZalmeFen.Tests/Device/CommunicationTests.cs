@@ -139,16 +139,37 @@ namespace ZalmeFen.Tests.Device
             using (var pair = new PortPair(93))
             using (var stop = new CancellationTokenSource())
             {
-                var peer = pair.Answer(line => "OK " + line + "\r", stop.Token);
-                var simple = new SimplePortHelper();
-                // A pseudo-terminal has no modem lines to raise.
-                var serial = (SerialPort)typeof(SimplePortHelper).GetField("port", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(simple);
-                serial.DtrEnable = false;
-                serial.RtsEnable = false;
-                Assert.True(simple.Open(93));
+                var peer = pair.Answer(line => line == "OFF" ? "" : "OK " + line + "\r", stop.Token);
+                SimplePortHelper OpenSimple(int number)
+                {
+                    var helper = new SimplePortHelper();
+                    // A pseudo-terminal has no modem lines to raise.
+                    var serial = (SerialPort)typeof(SimplePortHelper).GetField("port", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(helper);
+                    serial.DtrEnable = false;
+                    serial.RtsEnable = false;
+                    Assert.True(helper.Open(number));
+                    return helper;
+                }
+                var simple = OpenSimple(93);
                 simple.SendData(Encoding.ASCII.GetBytes("ON\r"));
                 Assert.Equal("OK ON\r", simple.ResponseStr);
+
+                // An unanswered command has no reply, even while another helper's port receives.
+                using (var otherPair = new PortPair(95))
+                using (var otherPeer = new SerialPort("COM96"))
+                {
+                    var other = OpenSimple(95);
+                    otherPeer.Open();
+                    var send = Task.Run(() => simple.SendData(Encoding.ASCII.GetBytes("OFF\r")));
+                    Thread.Sleep(150);
+                    otherPeer.Write("HELLO");
+                    send.Wait();
+                    Assert.Null(simple.ResponseStr);
+                    Assert.True(other.Close());
+                }
                 Assert.True(simple.Close());
+                // A send on a closed port with no error handler attached does not throw.
+                simple.SendData(Encoding.ASCII.GetBytes("ON\r"));
 
                 var port = new MwSerialPort("COM93", 9600, 8, Parity.None, StopBits.One);
                 Assert.True(port.Open());
@@ -188,6 +209,11 @@ namespace ZalmeFen.Tests.Device
             Assert.Equal("ACK HOME\n", response);
             Assert.True(link.Disconnect());
             server.Wait(2000);
+
+            // Disposing a link whose device sends nothing does not wait for data.
+            var quiet = new LineSocketLink(port);
+            Assert.True(quiet.Connect());
+            Assert.True(Task.Run(quiet.Dispose).Wait(2000));
             listener.Stop();
 
             Assert.False(new LineSocketLink(port).Connect());

@@ -10,8 +10,8 @@ namespace ZalmeFen.DeviceShared.Communications
     public class SimplePortHelper : IComHelper
     {
         /// <summary>
-        /// One port for each helper, but the lock and the reply signal below are static and are
-        /// shared by every instance.
+        /// One port for each helper; the lock below is static and is shared by every instance, the
+        /// reply signal is each helper's own.
         /// </summary>
         private SerialPort port = new SerialPort();
 
@@ -21,10 +21,9 @@ namespace ZalmeFen.DeviceShared.Communications
         private AsyncLogService logService;//异步去打日志的类
 
         /// <summary>
-        /// Set by the receive handler and waited on by SendData; because it is static, a reply on
-        /// one port can release a sender on another.
+        /// Set by the receive handler and waited on by SendData.
         /// </summary>
-        private static ManualResetEvent resetEvent = new ManualResetEvent(false);//读到才继续的锁
+        private ManualResetEvent resetEvent = new ManualResetEvent(false);//读到才继续的锁
 
         public SimplePortHelper()
         {
@@ -103,7 +102,7 @@ namespace ZalmeFen.DeviceShared.Communications
             private set { responseBytes = value; }
         }
 
-        public string ResponseStr => ReadFromByte(responseBytes);
+        public string ResponseStr => responseBytes == null ? null : ReadFromByte(responseBytes);
         /// <summary>
         /// 发送数据
         /// </summary>
@@ -132,9 +131,7 @@ namespace ZalmeFen.DeviceShared.Communications
                 }
                 catch (Exception ex)
                 {
-                    // ErrorEvent is called without a null check, so a send error with no handler
-                    // attached throws a NullReferenceException.
-                    ErrorEvent((new ZalmeFen.Device.Model.DeviceErrorEventArgs()
+                    ErrorEvent?.Invoke((new ZalmeFen.Device.Model.DeviceErrorEventArgs()
                     {
                         CurrentDateTime = DateTime.Now,
                         CurrentError = ex.Message,
@@ -183,7 +180,7 @@ namespace ZalmeFen.DeviceShared.Communications
         protected virtual string ReadFromByte(byte[] data)
         {
             // Encoding.Default is the system ANSI code page, so the result depends on the
-            // machine's regional setting; ResponseStr throws when ResponseBytes is null.
+            // machine's regional setting.
             return System.Text.Encoding.Default.GetString(data);
         }
 
