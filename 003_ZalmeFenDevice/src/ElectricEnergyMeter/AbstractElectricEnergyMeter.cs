@@ -242,6 +242,8 @@ namespace ZalmeFen.Device.ElectricEnergyMeter
                 (item as EState).Communicator = Comunicator;
             }
             // Polling runs on a background task; Open returns without waiting for the first read.
+            // A loop stopped by Close is let finish first, so the new one can take its place.
+            if (tokenSource?.IsCancellationRequested == true) cycleTask?.Wait();
             this.cycleTask = Task.Factory.StartNew(() =>
             {
                 CycleFunc();

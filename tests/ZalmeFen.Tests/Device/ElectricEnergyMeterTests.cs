@@ -55,6 +55,12 @@ namespace ZalmeFen.Tests.Device
             Assert.Null(meter["Frequency"]);
             Assert.True(((IEState<double>)meter["Energy"]).GetValue(out double energy));
             Assert.Equal(12.5, energy);
+
+            // Opened again while the closed loop still sleeps, it keeps polling.
+            meter.Open();
+            meter.Volts = 231;
+            Assert.True(TestHost.WaitFor(() => (double)meter["Voltage"].Value == 231));
+            meter.Close();
         }
     }
 }
