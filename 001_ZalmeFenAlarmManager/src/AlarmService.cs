@@ -449,6 +449,7 @@ namespace ZalmeFen.AlarmManager
                         }
                         catch (Exception ex)
                         {
+                            LogManagerExtension.LogErrorWrite(ex.Message, "Alarm");
                         }
                     }
                 }
@@ -487,6 +488,7 @@ namespace ZalmeFen.AlarmManager
             }
             catch (Exception ex)
             {
+                LogManagerExtension.LogErrorWrite(ex.Message, "Alarm");
             }
 
             //移除报警

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Stylet;
@@ -80,6 +81,15 @@ namespace ZalmeFen.Tests.Alarm
             DoorProcedure.Release.SetResult(true);
             Assert.True(raised.Wait(5000));
             Assert.False(IsActive(1));
+
+            // A procedure that fails has its error written to the alarm log.
+            DoorProcedure.Release = new TaskCompletionSource<bool>();
+            var jammed = "door jammed " + Guid.NewGuid().ToString("N");
+            DoorProcedure.Release.SetException(new InvalidOperationException(jammed));
+            Assert.True(Task.Run(() => Manager.HandleAlarm(1)).Wait(10000));
+            var log = Path.Combine(AppContext.BaseDirectory, "Logs", DateTime.Now.ToString("yyyy-MM-dd"), "Alarm.log");
+            using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                Assert.Contains(jammed, reader.ReadToEnd());
         }
 
         [Fact]
