@@ -65,8 +65,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                     {
                         axisList.Add(axis);
 
-                        // A null item still reaches the duplicate check, whose lambda dereferences
-                        // item, so a null result throws there.
+                        // An axis with no item (no parameter object) is listed but gets no row.
                         var item = AxisMoveParameterService.GetAxisMoveParamItem(axis, axisParameter);
                         if (item != null)
                         {
@@ -77,7 +76,7 @@ namespace ZalmeFen.Controls.UIControl.Axis
                             item.PropertyChanged += AxisParamItem_PropertyChanged;
                         }
                         // 防止在读取参数时候重复加入相同的轴
-                        if (axisListModel.Find(p => p.AxisNum == item.AxisNum && p.CardNum == item.CardNum) is null)
+                        if (item != null && axisListModel.Find(p => p.AxisNum == item.AxisNum && p.CardNum == item.CardNum) is null)
                         {
                             AxisListModel.Add(item);
                         }
@@ -145,6 +144,8 @@ namespace ZalmeFen.Controls.UIControl.Axis
                 // Matches the card through AxisCardParaPO; an axis whose PO is another type makes
                 // this cast null and throws.
                 var axis = axisList.FirstOrDefault(p => p.AxisIndex == axisParam.AxisNum && (p.AxisPO as AxisCardParaPO).AxisCardNum == axisParam.CardNum);
+                // A row of no listed axis is saved but sets no limits on a card.
+                if (axis == null) continue;
                 // 下限位 
                 (axis as IAxisFunc).SetSoftMel(axisParam.MinPosition);
                 // 上限位

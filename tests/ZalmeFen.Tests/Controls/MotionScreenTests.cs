@@ -76,6 +76,12 @@ namespace ZalmeFen.Tests.Controls
             ((IAxisFunc)Cards[0].Axises[1]).GetSoftPel(ref pel);
             Assert.Equal(250, pel);
             Assert.Equal(250 - motion.Axis.State.ActualPos, motion.MaxRelativePos);
+
+            // A row of no listed axis is saved and sets no limits on a card.
+            setting.AxisListModel.Add(new ZalmeFen.Device.Model.AxisMoveParamItem { AxisNum = 9, MaxPosition = 40 });
+            setting.WriteToParameter();
+            saved.Read();
+            Assert.Equal(40, saved.MoveParameterList.Single(p => p.AxisNum == 9).MaxPosition);
         }
 
         [Fact]
