@@ -425,6 +425,9 @@ namespace ZalmeFen.Controls.UIControl
         public CameraAxisControl()
         {
             InitializeComponent();
+            // The registered defaults are one collection for all controls.
+            Regions = cameraPanel.Shapes;
+            Items = cameraPanel.Items;
             CameraWidth = 710;
             //图形选中事件
             this.cameraPanel.ReportItemSelected += HView_ReportItemSelected;

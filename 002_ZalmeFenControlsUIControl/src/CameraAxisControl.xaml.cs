@@ -100,9 +100,8 @@ namespace ZalmeFen.Controls.UIControl
         new FrameworkPropertyMetadata(true, new PropertyChangedCallback(IsShowContextChange)));
 
         /// <summary>
-        /// The default collection is a single instance shared by every control that does not set
-        /// Regions; the Loaded handler replaces it with the panel's own shapes once a Device is
-        /// present.
+        /// Each control starts with the panel's own shapes; the Loaded handler sets them again once
+        /// a Device is present.
         /// </summary>
         public static readonly DependencyProperty RegionsProperty =
                        DependencyProperty.Register("Regions", typeof(System.Collections.ObjectModel.ObservableCollection<ZalmeFen.Controls.ControlCanvas.Model.PrimShape>), typeof(CameraAxisControl),
@@ -110,7 +109,7 @@ namespace ZalmeFen.Controls.UIControl
             FrameworkPropertyMetadataOptions.None, OnRegionsChanged));
 
         /// <summary>
-        /// This default collection is likewise one instance shared across all controls.
+        /// Each control starts with the panel's own items.
         /// </summary>
         public static readonly DependencyProperty ItemsProperty =
                 DependencyProperty.Register("Items", typeof(System.Collections.ObjectModel.ObservableCollection<object>), typeof(CameraAxisControl),

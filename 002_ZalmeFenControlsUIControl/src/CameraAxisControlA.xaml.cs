@@ -937,6 +937,9 @@ namespace ZalmeFen.Controls.UIControl
         public CameraAxisControlA()
         {
             InitializeComponent();
+            // The registered defaults are one collection for all controls.
+            Regions = cameraPanel.Shapes;
+            Items = cameraPanel.Items;
             cameraPanel.ReportItemSelected += HView_ReportItemSelected;
             cameraPanel.OnMouseMove += CameraPanel_OnMouseMove;
             cameraPanel.OnSourceChange += CameraPanel_OnSourceChange;
