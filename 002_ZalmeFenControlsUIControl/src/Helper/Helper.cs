@@ -218,8 +218,8 @@ namespace ZalmeFen.Controls.UIControl.Helper
     class ZipHelper
     {
         /// <summary>
-        /// Only Zip assigns this, as the parent of the source path. Directory entries are named by
-        /// removing it: with C:\r\Recipe, entries begin "\Recipe/".
+        /// Zip and ZipDirectory assign this, as the parent of the source path. Directory entries are
+        /// named by removing it: with C:\r\Recipe, entries begin "\Recipe/".
         /// </summary>
         private string rootPath = string.Empty;
 
@@ -236,6 +236,7 @@ namespace ZalmeFen.Controls.UIControl.Helper
             bool result = false;
             if (!Directory.Exists(folderToZip))
                 return result;
+            rootPath = Path.GetDirectoryName(folderToZip);
 
             ZipOutputStream zipStream = new ZipOutputStream(File.Create(zipedFile));
             // Deflate level 6 on the 0–9 scale.

@@ -37,6 +37,10 @@ namespace ZalmeFen.Tests.Controls
             Assert.True(new ZipHelper().Zip(folder, zip));
             Assert.Equal(new[] { "Recipe/Sub/b.xml", "Recipe/a.xml" }, Files(zip));
 
+            // Zipping the folder directly, not through Zip, gives the same entries.
+            Assert.True(new ZipHelper().ZipDirectory(folder, zip));
+            Assert.Equal(new[] { "Recipe/Sub/b.xml", "Recipe/a.xml" }, Files(zip));
+
             ZipHelper.CompressDirectoryToZip(folder, zip, CancellationToken.None);
             Assert.Equal(new[] { "Recipe/Sub/b.xml", "Recipe/a.xml" }, Files(zip));
             Assert.False(new ZipHelper().Zip(folder + "-missing", zip));
