@@ -24,9 +24,9 @@ namespace ZalmeFen.Controls.UIControl
         {
             // The selector hands this control float and double signals alike. The conversion uses
             // the current culture, so the decimal separator follows the operating system; text
-            // that does not parse throws.
-            if (IO is IOParam<double> doubleIO) doubleIO.Param = Convert.ToDouble(ioValue.Text);
-            else if (IO is IOParam<float> floatIO) floatIO.Param = Convert.ToSingle(ioValue.Text);
+            // that does not parse writes nothing.
+            if (IO is IOParam<double> doubleIO && double.TryParse(ioValue.Text, out double d)) doubleIO.Param = d;
+            else if (IO is IOParam<float> floatIO && float.TryParse(ioValue.Text, out float f)) floatIO.Param = f;
         }
         #region DependencyProperty
         public static readonly DependencyProperty IOProperty =

@@ -23,8 +23,9 @@ namespace ZalmeFen.Controls.UIControl
         {
             if (IO == null) return;
             int value = 0;
-            // Text that does not parse as an int throws here.
-            if (Convert.ToInt32(ioValue.Text) == 0)
+            // Text that does not parse as an int writes nothing.
+            if (!int.TryParse(ioValue.Text, out int current)) return;
+            if (current == 0)
             {
                 value = 1;
             }
