@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 
@@ -150,7 +151,7 @@ namespace ZalmeFen.Controls.UIControl
         {
             string propertyName = parentsPropertyName + obj.GetType().Name + "_" + item.Name;
             bool isArrayType = item.PropertyType.IsArray;
-            if (IsBaseType(item.PropertyType.GetElementType()) || IsBaseType(item.PropertyType.GetGenericArguments()[0]))
+            if (IsBaseType(item.PropertyType.GetElementType()) || IsBaseType(item.PropertyType.GetGenericArguments().FirstOrDefault()))
             {
                 StringBuilder strBuild = new StringBuilder();
                 var item1 = item.GetValue(obj);
@@ -185,11 +186,12 @@ namespace ZalmeFen.Controls.UIControl
             {
                 var itemV = item.GetValue(obj);
 
-                int count = (int)item.PropertyType.GetProperty("Count").GetValue(itemV, null);
+                // Arrays are read as above; other collections through Count and their indexer.
+                int count = isArrayType ? ((Array)itemV).Length : (int)item.PropertyType.GetProperty("Count").GetValue(itemV, null);
 
                 for (int n = 0; n < count; n++)
                 {
-                    var tempV = itemV.GetType().GetProperty("Item").GetValue(itemV, new object[] { n });
+                    var tempV = isArrayType ? ((Array)itemV).GetValue(n) : itemV.GetType().GetProperty("Item").GetValue(itemV, new object[] { n });
                     AnalysisProperty(tempV, list, preMark, propertyName + "_" + n.ToString() + "->", isSave);
                 }
             }

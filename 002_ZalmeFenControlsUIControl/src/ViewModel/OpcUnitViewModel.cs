@@ -377,8 +377,9 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
             {
                 return;
             }
-            // A reset is sent only while external activation is on.
-            if (extActivation.Param == false)
+            // A reset is sent only while external activation is chosen; the reset sequence itself
+            // leaves the switch off.
+            if (_isRadioChecked == false)
                  {
                 return;
             }

@@ -74,6 +74,9 @@ namespace ZalmeFen.Tests.Controls
 
         public class WatchedGains
         {
+            [WatchValue("stages")]
+            public WatchedRecipe[] Stages { get; set; } = new WatchedRecipe[0];
+
             [WatchValue("gains")]
             public int[] Gains { get; set; }
         }
@@ -85,10 +88,12 @@ namespace ZalmeFen.Tests.Controls
             var saved = new List<string>();
             LogWatchValueManager.LogWatchSaveAction = (mark, lines) => saved.AddRange(lines);
 
-            LogWatchValueManager.Save(new WatchedGains { Gains = new[] { 1, 2 } }, "B", path);
-            LogWatchValueManager.Save(new WatchedGains { Gains = new[] { 1, 3 } }, "B", path);
+            LogWatchValueManager.Save(new WatchedGains { Gains = new[] { 1, 2 }, Stages = new[] { new WatchedRecipe { Power = 1 } } }, "B", path);
+            LogWatchValueManager.Save(new WatchedGains { Gains = new[] { 1, 3 }, Stages = new[] { new WatchedRecipe { Power = 2 } } }, "B", path);
 
             Assert.EndsWith("WatchedGains_Gains(gains):1,2=>1,3\n", saved.Last());
+            // An array of objects is walked element by element.
+            Assert.Contains(saved, line => line.EndsWith("WatchedGains_Stages_0->WatchedRecipe_Power(power):1=>2\n"));
         }
 
         [Fact]
@@ -106,6 +111,15 @@ namespace ZalmeFen.Tests.Controls
             Assert.Equal(LaserLabelName.LaserOffStr, vm.LaserOnOff);
             vm.LasterInnerControlCmd.Execute(null);
             Assert.True(TestHost.WaitFor(() => ((OpcLaserUnit)unit).ExtActivation.Param));
+
+            // A reset is sent again once the unit has cleared the first.
+            var reset = ((OpcLaserUnit)unit).Reset;
+            vm.ResetCmd.Execute(null);
+            Assert.True(TestHost.WaitFor(() => reset.Param));
+            reset.Param = false;
+            Assert.True(TestHost.WaitFor(() => !reset.Param));
+            vm.ResetCmd.Execute(null);
+            Assert.True(TestHost.WaitFor(() => reset.Param));
             unit.Close();
         }
 
