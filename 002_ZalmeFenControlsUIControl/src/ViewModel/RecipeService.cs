@@ -387,9 +387,9 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                             // them leaves the selection unchanged.
                             if (string.IsNullOrEmpty(_recipe.CurrentRecipeName))
                                 return;
-                            if (selectItem.Visibility == Visibility.Collapsed)
+                            if (firstNode.Visibility == Visibility.Collapsed)
                                 return;
-                            if (!selectItem.IsEnabled)
+                            if (!firstNode.IsEnabled)
                                 return;
                             SelectItem = firstNode;
                             Apply();
@@ -662,7 +662,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                             ParentNode = parentTreeNode,
                             TreeType = 0,
                             Item = item,
-                            Path = item.ParentPath + "\\" + pid,
+                            Path = Path.Combine(item.ParentPath, pid),
                             Icon = "pack://application:,,,/ZalmeFen.Controls.UIControl;component/Icon/excel-5.png"
                         };
                         childTreeNode.Item = item;
@@ -835,7 +835,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                     sNode.ParentNode.Children.Remove(sNode);
                 }
                 else
-                    RecipeTreeNodeList.Remove(selectItem);//一级目录没有父节点，使用此方式删除一级目录节点
+                    RecipeTreeNodeList.Remove(sNode);//一级目录没有父节点，使用此方式删除一级目录节点
                 //修改指向父节点为文件夹节点
                 sNode.ParentNode = dNode;
                 //放到文件夹目录下
@@ -850,6 +850,13 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 sNode.Path = dNode.Path + "\\" + sNode.DisplayName;
                 if (MoveFolder(sourcePath, path))
                 {
+                    // The nodes and recipes inside a moved folder take its new path.
+                    MoveChildPaths(sNode);
+                    if (sNode.Children.Count > 0 && _recipe != null)
+                    {
+                        _recipe.Items = RecipeList.Where(w => w.IsHaveCreate).ToList();
+                        _recipe.Write();
+                    }
                     //修改item.ParentPath
                     var recipeItem = RecipeList.FirstOrDefault(w => w.PPID == sNode.DisplayName);
                     if (recipeItem != null)
@@ -867,6 +874,23 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                             IsItemOpen = false;
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Sets the path of every node under a node from the node's own path, and the ParentPath
+        /// of their recipes.
+        /// </summary>
+        private void MoveChildPaths(RecipeTreeNode node)
+        {
+            foreach (var child in node.Children)
+            {
+                child.Path = node.Path + "\\" + child.DisplayName;
+                if (child.Item != null)
+                {
+                    child.Item.ParentPath = node.Path;
+                }
+                MoveChildPaths(child);
             }
         }
 
