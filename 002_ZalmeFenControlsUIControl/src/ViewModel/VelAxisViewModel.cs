@@ -144,14 +144,13 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
         }
 
         /// <summary>
-        /// Null when the selected node's axis is not an IVelAxis. Reading it with no node selected
-        /// throws.
+        /// Null when no node is selected or the selected node's axis is not an IVelAxis.
         /// </summary>
         public IVelAxis Axis
         {
             get
             {
-                return SelectedMotion.Axis as IVelAxis;
+                return SelectedMotion?.Axis as IVelAxis;
             }
         }
 
@@ -215,7 +214,7 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
             }
 
             // Selecting the first node loads its parameters into the panel. With no listed axes,
-            // or a first node without a velocity axis, nothing is selected, and Axis cannot be read.
+            // or a first node without a velocity axis, nothing is selected, and Axis is null.
             if (MotionList.Count > 0 && MotionList[0].Axis is IVelAxis)
             {
                 SelectedMotion = MotionList[0];
