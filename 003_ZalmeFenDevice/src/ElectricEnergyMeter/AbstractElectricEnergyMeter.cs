@@ -243,7 +243,7 @@ namespace ZalmeFen.Device.ElectricEnergyMeter
             }
             // Polling runs on a background task; Open returns without waiting for the first read.
             // A loop stopped by Close is let finish first, so the new one can take its place.
-            if (tokenSource?.IsCancellationRequested == true) cycleTask?.Wait();
+            if (tokenSource?.IsCancellationRequested == true && cycleTask != null) Task.WaitAny(cycleTask);
             this.cycleTask = Task.Factory.StartNew(() =>
             {
                 CycleFunc();
