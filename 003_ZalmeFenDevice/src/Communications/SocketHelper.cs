@@ -376,8 +376,8 @@ namespace ZalmeFen.Device.Communications
                 if (disposing)
                 {
                 }
-                // Closing first ends the pending receive, whose own callback completes it; this
-                // then waits for that.
+                // Closing first ends a pending receive even when the device sends nothing; its
+                // callback completes it, and this waits until it has.
                 Disconnect();
                 if (ar_ != null && !ar_.IsCompleted)
                 {
