@@ -228,8 +228,17 @@ namespace ZalmeFen.Device.Communications
             }
 
             // Only one receive is outstanding at a time, so recBuff is never written by two reads
-            // at once.
-            ar_ = _socketClient.BeginReceive(recBuff, 0, recBuff.Length, SocketFlags.None, ReciveMessage, _socketClient);
+            // at once. A Disconnect while the data above was handled ends the chain here.
+            try
+            {
+                ar_ = _socketClient.BeginReceive(recBuff, 0, recBuff.Length, SocketFlags.None, ReciveMessage, _socketClient);
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            catch (SocketException)
+            {
+            }
         }
 
         /// <summary>
@@ -275,7 +284,7 @@ namespace ZalmeFen.Device.Communications
                     break; 
                 }
                 if (responseCollection != null) {
-                    if (!responseCollection.IsCompleted)
+                    if (!responseCollection.IsAddingCompleted)
                     {
                         if (EnableLog) LogHelper.LogInfo("Receive: " + rp, "Net" + port.ToString());
                         responseCollection.Add(rp);

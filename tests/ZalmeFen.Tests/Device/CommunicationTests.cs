@@ -111,6 +111,14 @@ namespace ZalmeFen.Tests.Device
                 try { response = SendCommandAsync(content, pattern, timeOut, token).Result; return true; }
                 catch (AggregateException) { response = null; return false; }
             }
+
+            public bool CloseOnReceive;
+
+            protected override void HandleUnresolveResponse(string responsePackage)
+            {
+                base.HandleUnresolveResponse(responsePackage);
+                if (CloseOnReceive) Disconnect();
+            }
         }
 
         [Fact]
@@ -209,6 +217,23 @@ namespace ZalmeFen.Tests.Device
             Assert.Equal("ACK HOME\n", response);
             Assert.True(link.Disconnect());
             server.Wait(2000);
+
+            // A link that disconnects while it handles received data ends its receive chain quietly.
+            var greeting = Task.Run(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var stream = client.GetStream())
+                {
+                    stream.Read(new byte[64], 0, 64);
+                    stream.Write(Encoding.ASCII.GetBytes("BYE\n"));
+                    Thread.Sleep(500);
+                }
+            });
+            var closing = new LineSocketLink(port) { CloseOnReceive = true };
+            Assert.True(closing.Connect());
+            Assert.True(closing.SendCommand("QUIT"));
+            Assert.True(TestHost.WaitFor(() => !closing.IsConnect));
+            Assert.True(greeting.Wait(2000));
 
             // Disposing a link whose device sends nothing does not wait for data.
             var quiet = new LineSocketLink(port);
