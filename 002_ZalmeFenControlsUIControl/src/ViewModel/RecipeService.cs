@@ -569,15 +569,25 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
         }
 
         /// <summary>
-        /// async void: exceptions from zipping are not seen by the caller. The wait overlay and the
-        /// message box are driven from the worker thread.
+        /// async void: an error from zipping, such as an unwritable target folder, is shown here
+        /// after the wait overlay stops. The overlay and the message box are driven from the worker
+        /// thread.
         /// </summary>
         private async void AsyncZip(string path, string zipPath)
         {
             await Task.Run(() =>
             {
                 var returnVal = _router.WaitingAsync("Loading...");
-                _zipHelper.Zip(path, zipPath);
+                try
+                {
+                    _zipHelper.Zip(path, zipPath);
+                }
+                catch (Exception ex)
+                {
+                    _router.StopWaiting(true);
+                    MessageBox.Show(ex.Message);
+                    return;
+                }
 
                 _router.StopWaiting(true);
                 MessageBox.Show(LangGet.GetMessage("ExportCompleted"), null, "", MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.OK);
@@ -1603,6 +1613,8 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
             {
                 // Nothing is open, so there is no target folder.
                 if (string.IsNullOrEmpty(_curRecipePath)) return;
+                // A folder selected after opening clears SelecedRecipe; the open recipe is saved.
+                if (SelecedRecipe == null) SelecedRecipe = _openItem;
                 try
                 {
                     if (_irecipe != null)
@@ -1836,12 +1848,18 @@ namespace ZalmeFen.Controls.UIControl.ViewModel
                 try
                 {
                     // The folder is moved after the item and the node already carry the new name.
-                    // If the move fails, the list is still persisted.
+                    // If the move fails, both take the old name back and the list is not written.
                     Directory.Move(oldFile, Path.Combine(GlobalPathHelper.G_RecipeConfigurePath, oldItem.ParentPath, newName));
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                    oldItem.PPID = oldPPID;
+                    recipeTreeNode.DisplayName = oldPPID;
+                    recipeTreeNode.Path = recipeTreeNode.ParentNode == null ? oldPPID : recipeTreeNode.ParentNode.Path + "\\" + oldPPID;
+                    recipeTreeNode.Name = oldPPID;
+                    recipeTreeNode.RaisePropertyChanged("DisplayName");
+                    return;
                 }
 
                 //获取真实RecipeItem
